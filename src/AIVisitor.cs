@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class AIVisitor : AITask
+{
+	private int destination = 3;
+
+	public AIVisitor(MoveAI ai) : base(ai)
+	{
+		// Gives two to four stops before the visitor heads to the station.
+		destination = UnityEngine.Random.Range(2, 5);
+	}
+
+	public override void SwichTaskState()
+	{
+		if (moveAI.state != MoveAI.State.None)
+		{
+			return;
+		}
+		// Once the stops run out, the station is targeted again on every idle check.
+		if (destination <= 0)
+		{
+			moveAI.SetTartget(PeepsManager.Instance.Station);
+			return;
+		}
+		PropsNode randomVistorNode = GameManager.Instance.GetRandomVistorNode();
+		if (randomVistorNode != null)
+		{
+			moveAI.SetTartget(randomVistorNode.position);
+		}
+		else
+		{
+			Debug.LogError("no vistorNode!");
+			PropsNode randomNode = GameManager.Instance.GetRandomNode();
+			// The fallback lands 120 to 249 units toward negative x from a random node.
+			int d = -UnityEngine.Random.Range(120, 250);
+			moveAI.SetTartget(randomNode.position + new Vector3(d, 0f, 0f));
+		}
+		destination--;
+	}
+
+	public override void Reset()
+	{
+	}
+}
