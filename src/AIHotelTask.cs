@@ -23,7 +23,7 @@ public class AIHotelTask : AITask
 
 	public override void SwichTaskState()
 	{
-		if (moveAI.state != MoveAI.State.None)
+		if (moveAI.state != MoveState.Arrive)
 		{
 			return;
 		}

@@ -33,7 +33,7 @@ public class AIOfficeTask : AITask
 
 	public override void SwichTaskState()
 	{
-		if (moveAI.state != MoveAI.State.None)
+		if (moveAI.state != MoveState.Arrive)
 		{
 			return;
 		}

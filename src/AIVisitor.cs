@@ -12,7 +12,7 @@ public class AIVisitor : AITask
 
 	public override void SwichTaskState()
 	{
-		if (moveAI.state != MoveAI.State.None)
+		if (moveAI.state != MoveState.Arrive)
 		{
 			return;
 		}

@@ -34,8 +34,8 @@ public class AdUtil : MonoBehaviour
     private void Start()
     {
     	Advertisement.Initialize(gameId);
-    	admob.Admob admob = admob.Admob.Instance();
-    	admob.initAdmob("YOUR_ADMOB_AD_UNIT_ID", "YOUR_ADMOB_AD_UNIT_ID");
+    	admob.Admob admobInstance = admob.Admob.Instance();
+    	admobInstance.initAdmob("YOUR_ADMOB_AD_UNIT_ID", "YOUR_ADMOB_AD_UNIT_ID");
 		admob.Admob.Instance().bannerEventHandler += onBannerEvent;
 		admob.Admob.Instance().interstitialEventHandler += onInterstitialEvent;
 		admob.Admob.Instance().rewardedVideoEventHandler += onRewardedVideoEvent;

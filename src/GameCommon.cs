@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using TinyFrameWork;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class GameCommon : MonoBehaviour
 {

@@ -282,6 +282,11 @@ public class GameManager : MonoBehaviour
         return true;
     }
 
+    public int GetStarNum()
+    {
+        return PlayerData.Instance.star;
+    }
+
     public void RefreshInfoUI()
     {
         UIMainMenu.Instance.RefreshInfoUI();

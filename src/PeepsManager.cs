@@ -68,8 +68,8 @@ public class PeepsManager : MonoBehaviour
             // The offset is added only to new peeps; reloaded peeps keep their saved position.
             peepData.curPostion += tmpBornDistance;
         }
-        // Peeps mid-move keep their exact height; others snap to a floor row of 300 units.
-        if (peepData.state != PeepState.MoveANI)
+        // Peeps riding the lift keep their exact height; others snap to a floor row of 300 units.
+        if (peepData.state != MoveState.Up && peepData.state != MoveState.Down)
         {
             peepData.curPostion = new Vector3(peepData.curPostion.x, GameManager.AlignNumWithUnit(peepData.curPostion.y, 300f));
         }
@@ -140,7 +140,7 @@ public class PeepsManager : MonoBehaviour
             PlayerData.Instance.sPropsNodes.Add(propsNode);
             // Every typed node gets a resident, except hotel nodes, which only get one on a sleep
             // position.
-            if (propsNode.peepType != PeepType.none && propsNode.peepType != PeepType.hotel || (propsNode.peepType == PeepType.hotel && propsNode.positionType == PositionType.sleep))
+            if (propsNode.peepType != PeepType.visitor && propsNode.peepType != PeepType.hotel || (propsNode.peepType == PeepType.hotel && propsNode.positionType == PositionType.sleep))
             {
                 var peepData = CreatePeepsDataConfigByPropsNode(propsNode);
                 PlayerData.Instance.sPeepDatas.Add(peepData);

@@ -14,6 +14,14 @@ public class PlayerData
     public int reortEarn;
     public int reportOther;
     public int reortBuild;
+    /// <summary>
+    /// The last report's net: earnings + other + rent + build spending (kept negative).
+    /// </summary>
+    public int reportTotal;
+    /// <summary>
+    /// Localisation key of the report's reason line.
+    /// </summary>
+    public string reportreason = string.Empty;
     public int visitor;
     public int removeAd;
 

@@ -637,19 +637,6 @@ public class WalkSplitAnimation : MonoBehaviour {
         }
 	}
 }
-public enum MoveState
-{
-    Arrive,
-    Nothing,
-    WaitLift,
-    InLift,
-    Left,
-	Right,
-    Up,
-    Down,
-
-}
-
 /// <summary>
 /// 每层都有几个固定的图片可以摆放  根据不同房间分配他们固定的预设节点
 /// </summary>
@@ -664,21 +651,6 @@ public class NodeInfo
 public class NodeComponet : MonoBehaviour
 {
     public List<NodeInfo> sNodes = new List<NodeInfo>();
-}
-
-[Serializable]
-public enum PositionType
-{
-    stand_front,
-    stand_back,
-    sit_front,
-    sit_back,
-    stand_left,
-    stand_right,
-    sit_left,
-    sit_right,
-    sleep,
-    None
 }
 
 [Serializable]

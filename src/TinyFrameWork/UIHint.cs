@@ -102,7 +102,7 @@ namespace TinyFrameWork
                 mIcon.spriteName = spriteName;
 
                 string addressStr = LocalizeManager.GetString("ui.peep.visitor");
-                if (workOrLiveInPeep.bornNode.peepType != PeepType.none)
+                if (workOrLiveInPeep.bornNode.peepType != PeepType.visitor)
                 {
                     //工作场所
                     addressStr = LocalizeManager.GetString("ui.peep.workplace");

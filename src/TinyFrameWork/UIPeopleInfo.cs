@@ -51,7 +51,7 @@ namespace TinyFrameWork
             string roomtype = LocalizeManager.GetString("ui.peep.visitor");
             // A peepType of none gives the visitor text, hotel gives the live-place text, and any
             // other type gives the workplace text.
-            if (data.bornNode.peepType != PeepType.none)
+            if (data.bornNode.peepType != PeepType.visitor)
             {
                 roomtype = LocalizeManager.GetString("ui.peep.workplace");
                 if (data.bornNode.peepType == PeepType.hotel)
@@ -90,7 +90,7 @@ namespace TinyFrameWork
 
             // UIFollowTarget maps this target from the scene camera to the UI camera, using the
             // cameras assigned in InitWindowOnAwake.
-            mUIFollowTarget.target = showData.obj.transform;
+            mUIFollowTarget.target = ((GameObject)showData.obj).transform;
             mUIFollowTarget.enabled = true;
         }
 

@@ -6,7 +6,7 @@ namespace TinyFrameWork
     /// Report window showing the report reason and either a sad face or a happy face with a star
     /// graphic.
     /// </summary>
-    public class UIReport : UIBaseWindow
+    public partial class UIReport : UIBaseWindow
     {
         /// <summary>
         /// Child paths of the five star slots and five number slots.
@@ -14,15 +14,12 @@ namespace TinyFrameWork
         public static string[] sStarPos = new string[] { "Stars/pos0", "Stars/pos1", "Stars/pos2", "Stars/pos3", "Stars/pos4" };
         public static string[] sNumPos = new string[] { "NumLeft/pos0", "NumLeft/pos1", "NumLeft/pos2", "NumLeft/pos3", "NumLeft/pos4" };
         UILabel mBuildHint;
-        public override void InitWindowOnAwake()
+        /// <summary>
+        /// Called from InitWindowOnAwake in UIReport.cs.
+        /// </summary>
+        void InitReasonOnAwake()
         {
-            windowID = WindowID.WindowID_UIReport;
-            base.InitWindowOnAwake();
-            windowData.windowType = UIWindowType.Normal;
-            windowData.showMode = UIWindowShowMode.DoNothing;
-            windowData.colliderMode = UIWindowColliderMode.WithBg;
             mBuildHint = GameUtility.FindDeepChild<UILabel>(gameObject, "reason");
-            GameUtility.FindDeepChild<UILabel>(gameObject, "bg/name").text = TableManager.GetString("report");
 
             for (int i = 0; i < 12; i++)
             {
@@ -32,10 +29,11 @@ namespace TinyFrameWork
             }
         }
         
-        public override void ShowWindow()
+        /// <summary>
+        /// Called from ShowWindow in UIReport.cs once reportTotal holds the day's net.
+        /// </summary>
+        void ShowReasonAndRating()
         {
-            base.ShowWindow();
-            SoundManager.Instance.PlaySound(RoomConfig.sSoudNames[17]);
             mBuildHint.text = LocalizeManager.GetString(PlayerData.Instance.reportreason);
             // A negative reportTotal shows the sad face and no star graphic.
             if (PlayerData.Instance.reportTotal < 0)
@@ -51,7 +49,9 @@ namespace TinyFrameWork
                 // Clamps so a rating of 0 or above 5 still names an existing child, star1 to
                 // star5.
                 star = Mathf.Clamp(star, 1, 5);
-                GameUtility.SetActive(gameObject, "Editor/stars", false);
+                for (int i = 1; i <= 5; i++)
+                    GameUtility.SetActive(gameObject, "Editor/stars/star" + i, false);
+                GameUtility.SetActive(gameObject, "Editor/stars", true);
                 GameUtility.SetActive(gameObject, "Editor/stars/star" + star, true);
                 GameUtility.SetActive(gameObject, "happy", true);
                 GameUtility.SetActive(gameObject, "sad", false);

@@ -7,7 +7,7 @@ namespace TinyFrameWork
     /// Periodic financial report. It shows the period's figures, pauses game time while open, and
     /// pays out income when closed.
     /// </summary>
-    public class UIReport : UIBaseWindow
+    public partial class UIReport : UIBaseWindow
     {
 
         UILabel mStartCashLabel;
@@ -53,6 +53,7 @@ namespace TinyFrameWork
             GameUtility.FindDeepChild<UILabel>(this.gameObject, "endcash/Label").text = LocalizeManager.GetString("budget.cash.summary").Substring(0, LocalizeManager.GetString("budget.cash.summary").IndexOf(":") + 1);
             GameUtility.FindDeepChild<UILabel>(this.gameObject, "rentcash/Label").text = LocalizeManager.GetString("budget.cash.rrevs").Substring(0, LocalizeManager.GetString("budget.cash.rrevs").IndexOf(":") + 1);
             GameUtility.FindDeepChild<UILabel>(this.gameObject, "buildcash/Label").text = LocalizeManager.GetString("budget.desc.exps").Substring(0, LocalizeManager.GetString("budget.desc.exps").IndexOf(":") + 1);
+            InitReasonOnAwake();
         }
         public override void ShowWindow()
         {
@@ -76,6 +77,7 @@ namespace TinyFrameWork
             // The payout is earnings × tax% + rent, truncated to int. For example, earn 1000, tax
             // 15 and rent 200 give 350. reportOther is displayed but not paid.
             tmpCash = (int)(PlayerData.Instance.reortEarn * 0.01f * PlayerData.Instance.tax + PlayerData.Instance.reortRent);
+            PlayerData.Instance.reportTotal = PlayerData.Instance.reortEarn + PlayerData.Instance.reportOther + PlayerData.Instance.reortRent + PlayerData.Instance.reortBuild;
             // The counters are cleared only after they are displayed and the payout is computed,
             // so the next period starts from zero.
             PlayerData.Instance.reortEarn = 0;
@@ -131,6 +133,7 @@ namespace TinyFrameWork
             mHappyLabel.text = happyNum + "";
 
             SoundManager.Instance.PlaySound("SFX_Office_Printer_02");
+            ShowReasonAndRating();
         }
 
         public override void HideWindow(System.Action action = null)

@@ -213,6 +213,7 @@ namespace TinyFrameWork
             {
                 mLastClickTime = now;
                 Debug.Log("buy item " + name);                           
+                AppStore.BuyItem(name);
             }
             else
             {
