@@ -94,8 +94,11 @@ public static class Program
                 EngineLoop.Step();
                 break;
             case "zoom":
-                Camera.main.GetComponent<LeanCameraZoomSmooth>().SetZoom(float.Parse(words[1], CultureInfo.InvariantCulture));
+                LeanCameraZoomSmooth zoom = Camera.main.GetComponent<LeanCameraZoomSmooth>();
+                zoom.SetZoom(float.Parse(words[1], CultureInfo.InvariantCulture));
                 EngineLoop.Step();
+                Vector3 camera = Camera.main.transform.localPosition;
+                output.WriteLine("zoom {0} camera at ({1:0}, {2:0})", zoom.Zoom, camera.x, camera.y);
                 break;
             case "show":
                 Show(output);

@@ -70,6 +70,7 @@ public static class Scenes
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
+        go.transform.localScale = Vector3.one;
         return go;
     }
 }

@@ -245,21 +245,7 @@ namespace UnityEngine
                 {
                     foreach (Component c in x.components.ToArray())
                     {
-                        if (c is MonoBehaviour mb)
-                        {
-                            Life.Deactivate(mb, true);
-                        }
-                    }
-                }
-                foreach (GameObject x in all)
-                {
-                    foreach (Component c in x.components.ToArray())
-                    {
-                        if (c is MonoBehaviour mb && mb.awoken)
-                        {
-                            Life.Call(mb, Life.Of(mb).OnDestroy, null);
-                        }
-                        c.dead = true;
+                        DestroyComponent(c);
                     }
                     x.dead = true;
                 }
@@ -279,21 +265,26 @@ namespace UnityEngine
             }
             else if (o is Component c)
             {
-                if (c is MonoBehaviour mb)
-                {
-                    Life.Deactivate(mb, true);
-                    if (mb.awoken)
-                    {
-                        Life.Call(mb, Life.Of(mb).OnDestroy, null);
-                    }
-                }
-                c.dead = true;
+                DestroyComponent(c);
                 c.gameObject.components.Remove(c);
             }
             else
             {
                 o.dead = true;
             }
+        }
+
+        private static void DestroyComponent(Component c)
+        {
+            if (c is MonoBehaviour mb)
+            {
+                Life.Deactivate(mb, true);
+                if (mb.awoken)
+                {
+                    Life.Call(mb, Life.Of(mb).OnDestroy, null);
+                }
+            }
+            c.dead = true;
         }
 
         private static void Subtree(GameObject g, List<GameObject> all)

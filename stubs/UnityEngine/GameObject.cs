@@ -157,18 +157,12 @@ namespace UnityEngine
             }
         }
 
-        // Active scene objects by name, or by a path "a/b" from an active object named "a".
+        // The first active scene object of that name.
         public static GameObject Find(string name)
         {
-            string[] parts = name.Split('/', 2);
             foreach (GameObject root in EngineLoop.roots.ToArray())
             {
-                GameObject g = FindActive(root, parts[0]);
-                if (g != null && parts.Length > 1)
-                {
-                    Transform t = g.transform.Find(parts[1]);
-                    g = t != null && t.gameObject.activeH ? t.gameObject : null;
-                }
+                GameObject g = FindActive(root, name);
                 if (g != null)
                 {
                     return g;

@@ -72,29 +72,17 @@ namespace UnityEngine
                     {
                         w.WriteStringValue((string)v ?? "");
                     }
-                    else if (t == typeof(bool))
+                    else if (v is bool flag)
                     {
-                        w.WriteBooleanValue((bool)v);
+                        w.WriteBooleanValue(flag);
                     }
-                    else if (t == typeof(float) || t == typeof(double))
+                    else if (v is float f)
                     {
-                        double d = Convert.ToDouble(v);
-                        if (!double.IsFinite(d))
-                        {
-                            w.WriteNumberValue(0);
-                        }
-                        else if (t == typeof(float))
-                        {
-                            w.WriteNumberValue((float)v);
-                        }
-                        else
-                        {
-                            w.WriteNumberValue(d);
-                        }
+                        w.WriteNumberValue(float.IsFinite(f) ? f : 0);
                     }
-                    else if (t == typeof(ulong))
+                    else if (v is double d)
                     {
-                        w.WriteNumberValue((ulong)v);
+                        w.WriteNumberValue(double.IsFinite(d) ? d : 0);
                     }
                     else
                     {
@@ -271,7 +259,7 @@ namespace UnityEngine
             {
                 return (t.IsArray && t.GetArrayRank() != 1) || Kind(ElementType(t)) == None ? None : t.IsArray ? Array : List;
             }
-            bool serializable = t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t);
+            bool serializable = t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !(t.Namespace ?? "").StartsWith("System");
             return serializable && (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) ? Nested : None;
         }
 

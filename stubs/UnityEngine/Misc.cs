@@ -122,11 +122,6 @@ namespace UnityEngine
                     case "fr": return SystemLanguage.French;
                     case "it": return SystemLanguage.Italian;
                     case "es": return SystemLanguage.Spanish;
-                    case "ja": return SystemLanguage.Japanese;
-                    case "ko": return SystemLanguage.Korean;
-                    case "pt": return SystemLanguage.Portuguese;
-                    case "ru": return SystemLanguage.Russian;
-                    case "nl": return SystemLanguage.Dutch;
                     case "en": case "": case "c": case "posix": return SystemLanguage.English;
                     default: return SystemLanguage.Unknown;
                 }
@@ -140,8 +135,7 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Chinese, Dutch, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish,
-        ChineseSimplified, ChineseTraditional, Unknown
+        Chinese, English, French, German, Italian, Spanish, ChineseSimplified, ChineseTraditional, Unknown
     }
 
     public static class Debug

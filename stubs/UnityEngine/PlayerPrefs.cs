@@ -53,19 +53,12 @@ namespace UnityEngine
                     values = new Dictionary<string, string>();
                     if (File.Exists(FilePath))
                     {
-                        try
+                        using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(FilePath)))
                         {
-                            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(FilePath)))
+                            foreach (JsonProperty p in doc.RootElement.EnumerateObject())
                             {
-                                foreach (JsonProperty p in doc.RootElement.EnumerateObject())
-                                {
-                                    values[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.GetRawText();
-                                }
+                                values[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.GetRawText();
                             }
-                        }
-                        catch (JsonException e)
-                        {
-                            Debug.LogError("PlayerPrefs file " + FilePath + " is not readable: " + e.Message);
                         }
                     }
                 }

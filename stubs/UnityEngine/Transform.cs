@@ -47,7 +47,11 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentT is null ? m_LocalScale : Vector3.Mul(parentT.lossyScale, m_LocalScale);
 
-        public Vector3 position { get => parentT is null ? m_LocalPosition : parentT.position + Vector3.Mul(parentT.lossyScale, m_LocalPosition); set => m_LocalPosition = parentT is null ? value : Vector3.Div(value - parentT.position, parentT.lossyScale); }
+        public Vector3 position
+        {
+            get => parentT is null ? m_LocalPosition : parentT.position + Vector3.Mul(parentT.lossyScale, m_LocalPosition);
+            set => m_LocalPosition = parentT is null ? value : Vector3.Div(value - parentT.position, parentT.lossyScale);
+        }
 
         // Setting the parent keeps the world position and scale, as in Unity.
         public Transform parent { get => parentT; set => SetParent(value, true); }
@@ -61,14 +65,6 @@ namespace UnityEngine
             if (ReferenceEquals(p, parentT))
             {
                 return;
-            }
-            for (Transform t = p; !(t is null); t = t.parentT)
-            {
-                if (ReferenceEquals(t, this))
-                {
-                    Debug.LogError("Cannot make " + name + " a child of itself");
-                    return;
-                }
             }
             Vector3 pos = position;
             Vector3 scale = lossyScale;
