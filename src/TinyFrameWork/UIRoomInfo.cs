@@ -202,8 +202,9 @@ namespace TinyFrameWork
                 this.mDialogPanel.SetActive(false);
                 UIManager.GetInstance().HideWindow(WindowID.WindowID_UIRoomInfo);
                 GameManager.Instance.AddCash(this.mRemoveCost, true);
-                // mRemoveCost is negative, so this adds the positive eviction cost to reortBuild.
-                PlayerData.Instance.reortBuild -= mRemoveCost;
+                // mRemoveCost is negative, so this adds the eviction cost to the build spending,
+                // which is kept negative.
+                PlayerData.Instance.reortBuild += mRemoveCost;
                 // Stars are deducted under the same time <= 0 condition that enables the needs
                 // check.
                 if (mRoomData.time <= 0)
