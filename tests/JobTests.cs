@@ -36,7 +36,7 @@ public class JobTests : GameTest
         At(779);
         Assert.True(GameObject.Find("SunLight").GetComponent<SpriteRenderer>().color.a < sunMorning);
         At(1300);
-        Assert.True(GameObject.Find("MoonLight").GetComponent<SpriteRenderer>().color.a > 0.5f);
+        Assert.Equal((Data.clock - 1080) * 0.8f / 255, GameObject.Find("MoonLight").GetComponent<SpriteRenderer>().color.a, 3);
         Data.day = 31;
         Data.month = 12;
         At(1430, 1);
@@ -195,6 +195,9 @@ public class JobTests : GameTest
         Assert.Equal("Works at Small Office\n(#2-1)", Label("UIPeopleInfo/info"));
         Assert.False(string.IsNullOrEmpty(Label("UIPeopleInfo/other")));
         Assert.Contains("[sound] VO_" + (peep.gender == 0 ? "Female" : "Male") + "02_Click_0", Out.ToString());
+        peep.curPositionType = PositionType.sleep;
+        Do("tap peep 0");
+        Assert.Equal("zZ....", Label("UIPeopleInfo/other"));
     }
 
     [Fact]

@@ -365,6 +365,15 @@ public class RuleTests : GameTest
         Assert.Equal((15000, 480, 0, true), (Data.cash, Data.clock, Data.sRoomDatas.Count, Data.tutorial));
     }
 
+    [Fact]
+    public void ReloadedPeepsSnapToTheirFloorUnlessRidingTheLift()
+    {
+        var node = new PropsNode { peepType = PeepType.visitor };
+        GameObject riding = PeepsManager.Instance.SpawnPeep(new PeepData { bornNode = node, curPostion = new Vector3(180, 450, 0), state = MoveState.Up });
+        GameObject walking = PeepsManager.Instance.SpawnPeep(new PeepData { bornNode = node, curPostion = new Vector3(500, 450, 0), state = MoveState.Left });
+        Assert.Equal((450f, 300f), (riding.transform.localPosition.y, walking.transform.localPosition.y));
+    }
+
     [Theory]
     [InlineData(0, false, "[2aa516]0[-]")]
     [InlineData(2147483646, true, "2147483646")]
