@@ -23,7 +23,6 @@ namespace UnityEngine
         private static readonly List<Object> doomed = new List<Object>();
         private static bool anyDead;
         private static string pendingScene;
-        private static bool pendingAdditive;
         private static AsyncOperation pendingOp;
 
         private sealed class Invocation
@@ -187,7 +186,7 @@ namespace UnityEngine
                     co.done = true;
                     continue;
                 }
-                if ((co.wait is AsyncOperation op && !op.isDone) || (co.wait is Coroutine c && !c.done))
+                if (co.wait is AsyncOperation op && !op.isDone)
                 {
                     continue;
                 }
@@ -296,7 +295,7 @@ namespace UnityEngine
             }
         }
 
-        internal static AsyncOperation RequestScene(string name, bool additive)
+        internal static AsyncOperation RequestScene(string name)
         {
             if (!scenes.ContainsKey(name))
             {
@@ -304,7 +303,6 @@ namespace UnityEngine
                 return null;
             }
             pendingScene = name;
-            pendingAdditive = additive;
             pendingOp = new AsyncOperation();
             return pendingOp;
         }
@@ -318,14 +316,11 @@ namespace UnityEngine
             string name = pendingScene;
             AsyncOperation op = pendingOp;
             pendingScene = null;
-            if (!pendingAdditive)
+            foreach (GameObject g in roots.ToArray())
             {
-                foreach (GameObject g in roots.ToArray())
-                {
-                    DestroyNow(g);
-                }
-                FlushDestroys();
+                DestroyNow(g);
             }
+            FlushDestroys();
             scenes[name]();
             op.isDone = true;
         }
@@ -539,17 +534,15 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     // Scenes are built by code: the player registers a builder per scene name.
     public static class SceneManager
     {
         public static void Register(string sceneName, Action build) => EngineLoop.scenes[sceneName] = build;
-        public static void LoadScene(string sceneName) => EngineLoop.RequestScene(sceneName, false);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => EngineLoop.RequestScene(sceneName, mode == LoadSceneMode.Additive);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => EngineLoop.RequestScene(sceneName, false);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => EngineLoop.RequestScene(sceneName, mode == LoadSceneMode.Additive);
+        public static void LoadScene(string sceneName) => EngineLoop.RequestScene(sceneName);
+        public static void LoadScene(string sceneName, LoadSceneMode mode) => EngineLoop.RequestScene(sceneName);
+        public static AsyncOperation LoadSceneAsync(string sceneName) => EngineLoop.RequestScene(sceneName);
     }
 }

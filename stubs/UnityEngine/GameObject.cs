@@ -59,13 +59,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                if (req.m_Type0 != null && GetComponent(req.m_Type0) is null)
-                {
-                    AddComponent(req.m_Type0);
-                }
-            }
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
@@ -80,17 +73,7 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>()
-        {
-            foreach (Component c in components)
-            {
-                if (c is T t && !c.dead)
-                {
-                    return t;
-                }
-            }
-            return default;
-        }
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
         public Component GetComponent(Type type)
         {

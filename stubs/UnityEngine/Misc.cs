@@ -210,15 +210,11 @@ namespace UnityEngine
         }
     }
 
-    // AddComponent adds the required component first when the object lacks it.
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
-
         public RequireComponent(Type requiredComponent)
         {
-            m_Type0 = requiredComponent;
         }
     }
 

@@ -66,7 +66,7 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) => EngineLoop.CancelInvokes(this, methodName);
 
         // Runs to the first yield now; then yield null (or any value) waits a frame, an
-        // AsyncOperation until it is done, a Coroutine until it ends.
+        // AsyncOperation until it is done.
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)

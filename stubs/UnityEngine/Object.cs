@@ -26,10 +26,8 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
+        public static Object Instantiate(Object original) => Cloner.Clone(original);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
 
         // Takes effect at the end of the frame.
         public static void Destroy(Object obj) => EngineLoop.QueueDestroy(obj);
@@ -51,12 +49,13 @@ namespace UnityEngine
 
     internal static class Cloner
     {
-        public static Object Clone(Object original, Transform parent)
+        // The clone is a new root object of the scene.
+        public static Object Clone(Object original)
         {
-            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
+            GameObject src = original as GameObject;
             if (src is null)
             {
-                throw new ArgumentException("The Object you want to instantiate is null or not a GameObject or Component.");
+                throw new ArgumentException("The Object you want to instantiate is null or not a GameObject.");
             }
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(GameObject, GameObject)>();
@@ -83,15 +82,7 @@ namespace UnityEngine
             {
                 Serial.Copy(c, nc, map, 0);
             }
-            if (parent is null)
-            {
-                EngineLoop.roots.Add(root);
-            }
-            else
-            {
-                root.transform.parentT = parent;
-                parent.children.Add(root.transform);
-            }
+            EngineLoop.roots.Add(root);
             foreach (var (s, d) in pairs)
             {
                 foreach (Component c in d.components)
@@ -100,7 +91,7 @@ namespace UnityEngine
                 }
             }
             Life.Refresh(root);
-            return original is Component ? map[original] : root;
+            return root;
         }
 
         static GameObject CloneTree(GameObject s, Transform parent, Dictionary<Object, Object> map, List<(GameObject, GameObject)> pairs)

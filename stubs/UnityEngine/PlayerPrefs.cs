@@ -44,47 +44,16 @@ namespace UnityEngine
             Save();
         }
 
-        private static Dictionary<string, string> Values
-        {
-            get
-            {
-                if (values == null)
-                {
-                    values = new Dictionary<string, string>();
-                    if (File.Exists(FilePath))
-                    {
-                        using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(FilePath)))
-                        {
-                            foreach (JsonProperty p in doc.RootElement.EnumerateObject())
-                            {
-                                values[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.GetRawText();
-                            }
-                        }
-                    }
-                }
-                return values;
-            }
-        }
+        private static Dictionary<string, string> Values => values ??= File.Exists(FilePath)
+            ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath))
+            : new Dictionary<string, string>();
 
         private static void Save()
         {
             string file = Path.GetFullPath(FilePath);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            var options = new JsonWriterOptions { Indented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-            using (var stream = new MemoryStream())
-            {
-                using (var w = new Utf8JsonWriter(stream, options))
-                {
-                    w.WriteStartObject();
-                    foreach (KeyValuePair<string, string> kv in values)
-                    {
-                        w.WriteString(kv.Key, kv.Value);
-                    }
-                    w.WriteEndObject();
-                }
-                File.WriteAllBytes(file + ".tmp", stream.ToArray());
-            }
-            File.Move(file + ".tmp", file, true);
+            var options = new JsonSerializerOptions { WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+            File.WriteAllText(file, JsonSerializer.Serialize(values, options));
         }
     }
 }

@@ -144,7 +144,7 @@ namespace UnityEngine
             return parts;
         }
 
-        // "Type" or "Type {json}"; "Transform {...}" and "GameObject {...}" set the object's own.
+        // "Type" or "Type {json}": the component, with the JSON's fields applied.
         private static void AddViewComponent(GameObject go, string spec, string file)
         {
             int cut = spec.IndexOfAny(new[] { ' ', '{' });
@@ -156,10 +156,10 @@ namespace UnityEngine
                 Debug.LogError(file + ": the component " + typeName + " of " + go.name + " is not a known type");
                 return;
             }
-            object target = type == typeof(GameObject) ? go : type == typeof(Transform) ? go.transform : go.AddComponent(type);
+            Component component = go.AddComponent(type);
             if (json.Length > 0)
             {
-                JsonUtility.FromJsonOverwrite(json, target);
+                JsonUtility.FromJsonOverwrite(json, component);
             }
         }
 
