@@ -40,10 +40,11 @@ public class OnProgressValueChange : MonoBehaviour
 	
 	/// <summary>
 	/// Unsubscribing stops further countdown. The star amount comes from the room's "people" config
-	/// entry.
+	/// entry. The room is left finished (time 0), whichever path called this.
 	/// </summary>
 	private void OnComplete()
 	{
+		roomData.time = 0;
 		gameObject.SetActive(false);
 		TimeManager.Instance.TickAction -= Tick;
 		PeepsManager.Instance.CreatePeepsObjByRoom(transform.parent.gameObject);
