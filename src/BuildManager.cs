@@ -596,8 +596,8 @@ public class BuildManager : MonoBehaviour
                     flag = false;
                     break;
                 }
-                //end > no end
-                else if (d.locX < (loc.x + mEditorRoomUISpite.width) && (d.locX + d.width) >= (loc.x + mEditorRoomUISpite.width))
+                //starts before the new end and ends after the new start: any other overlap, a covered room too
+                else if (d.locX < (loc.x + mEditorRoomUISpite.width) && (d.locX + d.width) > loc.x)
                 {
                     flag = false;
                     break;
