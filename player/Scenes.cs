@@ -60,8 +60,11 @@ public static class Scenes
         music.AddComponent<BgSound>().mBgSounds = new[] { Resources.Load<AudioClip>("Sound/bgm1"), Resources.Load<AudioClip>("Sound/bgm2") };
         music.SetActive(true);
 
-        new GameObject("SunLight").AddComponent<SpriteRenderer>().gameObject.AddComponent<SunLight>();
-        new GameObject("MoonLight").AddComponent<SpriteRenderer>().gameObject.AddComponent<MoonLight>();
+        // The overlays start transparent, as the editor holds their colour: the scripts change it only in their own hours.
+        SpriteRenderer sun = new GameObject("SunLight").AddComponent<SpriteRenderer>(), moon = new GameObject("MoonLight").AddComponent<SpriteRenderer>();
+        sun.color = moon.color = Color.clear;
+        sun.gameObject.AddComponent<SunLight>();
+        moon.gameObject.AddComponent<MoonLight>();
         new GameObject("AppStore").AddComponent<AppStore>();
         new GameObject("GameMonoHelper").AddComponent<GameMonoHelper>();
     }
