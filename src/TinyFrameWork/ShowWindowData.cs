@@ -11,7 +11,7 @@ namespace TinyFrameWork
         public bool forceResetWindow = false;
         public bool forceClearBackSeqData = false;
         public System.Object data;
-        public UnityEngine.Object obj;
+        public GameObject obj;
         public string msg;
     }
 }

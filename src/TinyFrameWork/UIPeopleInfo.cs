@@ -49,7 +49,7 @@ namespace TinyFrameWork
             PeepData data = (PeepData)showData.data;
             mNameLabel.text = data.name;
             string roomtype = LocalizeManager.GetString("ui.peep.visitor");
-            // A peepType of none gives the visitor text, hotel gives the live-place text, and any
+            // A peepType of visitor gives the visitor text, hotel gives the live-place text, and any
             // other type gives the workplace text.
             if (data.bornNode.peepType != PeepType.visitor)
             {
@@ -90,7 +90,7 @@ namespace TinyFrameWork
 
             // UIFollowTarget maps this target from the scene camera to the UI camera, using the
             // cameras assigned in InitWindowOnAwake.
-            mUIFollowTarget.target = ((GameObject)showData.obj).transform;
+            mUIFollowTarget.target = showData.obj.transform;
             mUIFollowTarget.enabled = true;
         }
 
