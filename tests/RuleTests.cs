@@ -30,6 +30,23 @@ public class RuleTests : GameTest
         Assert.Equal((150, 1, 8, 20), (Data.cash, Data.diamond, Data.height, Data.width));
     }
 
+    // The report pauses the clock at midnight while the build bar runs on: the room must stay finished.
+    [Fact]
+    public void ConstructionEndingWhileClockPausedFinishesOnce()
+    {
+        Tap("UIWelcome/bg/close");
+        Data.clock = 1400;
+        Build(1, 1);
+        Do("wait 25");
+        Assert.Equal((0, 2), (Room(100002).time, Data.star));
+        Assert.NotNull(Ui("UIReport"));
+        Do("quit");
+        Restart();
+        Do("wait 20");
+        Assert.Contains("room 100002 code 1 at (700, 300) build 0s", Shown());
+        Assert.Equal((2, 3), (Data.star, Data.sPeepDatas.Count(p => p.bornNode.peepType != PeepType.visitor)));
+    }
+
     [Fact]
     public void PlacementClampsAndRefusesOverlap()
     {
@@ -48,11 +65,12 @@ public class RuleTests : GameTest
         Data.height = 4;
         Assert.Equal(new Vector3(2100, 900, 0), b.CheckAlignPosition(new Vector3(2400, 1500, 0), 400));
         Assert.Equal(new Vector3(0, 0, 0), b.CheckAlignPosition(new Vector3(-50, -10, 0), 400));
-        Assert.True(b.CheckRoomFitState(new Vector3(300, 300, 0)));
+        Assert.True(b.CheckRoomFitState(new Vector3(400, 300, 0)));
         Assert.True(b.CheckRoomFitState(new Vector3(1000, 300, 0)));
         Assert.True(b.CheckRoomFitState(new Vector3(800, 600, 0)));
         Assert.False(b.CheckRoomFitState(new Vector3(900, 300, 0)));
         Assert.False(b.CheckRoomFitState(new Vector3(500, 300, 0)));
+        Assert.False(b.CheckRoomFitState(new Vector3(700, 300, 0)));
         Assert.False(b.CheckRoomFitState(new Vector3(200, 0, 0)));
     }
 
