@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine part Resources (Unity itself can't be had here): loads assets from
-// files under Root: <path>.prefab (a view, parsed into an inactive template hierarchy, format at
-// ParseView), <path>.txt (TextAsset) and <path>.wav (AudioClip placeholder). Same object each load.
+// files under Root: <path>.prefab (a view, parsed into an inactive template hierarchy, see the README
+// and ParseView), <path>.txt (TextAsset) and <path>.wav (AudioClip placeholder). Same object each load.
 using System;
 using System.Collections.Generic;
 using System.IO;
