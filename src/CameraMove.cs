@@ -45,10 +45,10 @@ public class CameraMove : MonoBehaviour {
 
     InputPhase GetInputPhase()
     {
-        // With no touches the default phase is Began, so TouchBegan runs every frame with position
-        // zero.
+        // With no touches the phase is Canceled, which LateUpdate ignores.
         InputPhase p;
         p = new InputPhase();
+        p.phase = TouchPhase.Canceled;
         if (Input.touchCount > 0)
         {
             Touch ac = Input.touches[0];

@@ -297,8 +297,8 @@ public class GameCommon : MonoBehaviour
         for (int i = 0; i < goldUnit.Length; i++)
         {
             index = i;
-            // The cast to int overflows once value goes past int.MaxValue.
-            int result = (int)value / (int)division;
+            // Cast to long, so values past int.MaxValue do not overflow.
+            long result = (long)value / (long)division;
             if (result <= 0 || i == goldUnit.Length - 1)
             {
                 break;

@@ -90,14 +90,9 @@ public class TimeManager : MonoBehaviour {
         PlayerData.Instance.clock += 1;
         if (PlayerData.Instance.clock >= 24 * 60)
         {
-            // The day event fires before month and year roll over, so handlers may see day one
-            // past the month's end.
+            // The day event fires after month and year roll over, so handlers see a valid date.
             PlayerData.Instance.clock = 0;
             PlayerData.Instance.day += 1;
-            if (TickOneDayStartAction != null)
-            {
-                TickOneDayStartAction();
-            }
 
 
             if (PlayerData.Instance.day > sMonthMax[PlayerData.Instance.month])
@@ -110,6 +105,10 @@ public class TimeManager : MonoBehaviour {
                     PlayerData.Instance.month = 1;
                     PlayerData.Instance.year += 1;
                 }
+            }
+            if (TickOneDayStartAction != null)
+            {
+                TickOneDayStartAction();
             }
 
 

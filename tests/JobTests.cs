@@ -109,8 +109,10 @@ public class JobTests : GameTest
         Assert.Equal(5000, Data.cash);
         Assert.Equal(2, Data.sRoomDatas.Count(r => r.code == 1));
         Assert.StartsWith("Great, your new room is open!\nRestaurants", Label("UIMessage/content"));
+        Do("tap UI Root/UIMainMenu/Tablebtn/buildbtn", "tap UI Root/" + Offices + "1", "wait 0.6");
+        Assert.NotNull(Ui("UIBuildControl/ok"));
         Data.cash = 100;
-        Do("wait 0.6", "tap UI Root/UIMainMenu/Tablebtn/buildbtn", "tap UI Root/" + Offices + "1");
+        Do("tap UI Root/UIBuildControl/no", "wait 0.6", "tap UI Root/UIMainMenu/Tablebtn/buildbtn", "tap UI Root/" + Offices + "1");
         Assert.Equal("Not enough money!", Toast);
         Assert.Null(Ui("UIBuildControl"));
     }
@@ -263,6 +265,10 @@ public class JobTests : GameTest
         Assert.True(Data.clock > 0);
         Do("wait 2");
         Assert.Equal(Data.cash.ToString(), Label("UIMainMenu/info/cash"));
+        Data.clock = 1435;
+        Do("tap UI Root/UIMainMenu/Tablebtn/buildbtn", "tap UI Root/" + Offices + "1", "mouse 1196 540", "tap UI Root/UIBuildControl/ok", "wait 1");
+        Assert.NotNull(Ui("UIReport"));
+        Assert.Contains("code 1 at (1100, 300)", Shown());
     }
 
     [Fact]

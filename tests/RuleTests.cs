@@ -220,7 +220,8 @@ public class RuleTests : GameTest
         Assert.Equal(seat, Check(hotel, hotel.goHomeTime + 1));
         Assert.Contains(Check(hotel, hotel.wakeUpTime + 1), cafeSpots.Append(station));
         hotel = new AIHotelTask(guest);
-        Assert.Equal(guest.bornNode.position, Check(hotel, 720));
+        Assert.Contains(Check(hotel, 720), cafeSpots.Append(station));
+        Assert.Equal(guest.bornNode.position, Check(hotel, hotel.SleepTime + 1));
     }
 
     [Theory]

@@ -72,10 +72,11 @@ namespace TinyFrameWork
         public override void ShowWindow()
         {
             base.ShowWindow();
+            this.CancelInvoke("HideDelay");
 
-            // The tween is created lazily and destroyed in HideDelay, so each show after a hide
-            // rebuilds it. The from and to values slide the bar 290 units to the right over 0.2
-            // seconds.
+            // The tween is created lazily and destroyed in HideDelay, which a show cancels, so each
+            // show after a finished hide rebuilds it. The from and to values slide the bar 290
+            // units to the right over 0.2 seconds.
             if (mTweenPostion == null)
             {
                 //第一次创建
@@ -99,12 +100,13 @@ namespace TinyFrameWork
         }
 
         /// <summary>
-        /// The base hide is not called; the slide plays in reverse and the window is deactivated
-        /// 0.5 seconds later in HideDelay, while the main menu returns at once. The tween must
-        /// exist, so this must only follow ShowWindow.
+        /// The base hide is not called; isShown clears at once, the slide plays in reverse and the
+        /// window is deactivated 0.5 seconds later in HideDelay, while the main menu returns at
+        /// once. The tween must exist, so this must only follow ShowWindow.
         /// </summary>
         public override void HideWindow(System.Action action = null)
         {
+            isShown = false;
             mTweenPostion.PlayReverse();
             Invoke("HideDelay", 0.5f);
             UIManager.GetInstance().ShowWindow(WindowID.WindowID_UIMainMenu);
@@ -119,8 +121,8 @@ namespace TinyFrameWork
         }
 
         /// <summary>
-        /// Cancels the current placement before hiding; isShown guards against a second hide
-        /// reaching a destroyed tween.
+        /// Cancels the current placement before hiding; isShown, cleared as a hide starts, keeps a
+        /// second hide from a finished placement and a destroyed tween.
         /// </summary>
         public void HideForce()
         {

@@ -48,6 +48,7 @@ namespace TinyFrameWork
             // Game data is saved each time the popup opens.
             PlayerData.SaveGameData();
             mSad.SetActive(false);
+            mNeedLabel.text = string.Empty;
 
             SoundManager.Instance.PlaySound("UI_Click_Office_02");
             Invoke("Sound", 1.5f);
@@ -140,7 +141,7 @@ namespace TinyFrameWork
 
             Dictionary<string, string> dic2 = TableManager.Instance.mRoomInfoConfig[room.code + string.Empty];
             // A "need" value that is empty or "0" means the room has no requirement, and the need
-            // label is left untouched.
+            // label stays empty.
             if (string.IsNullOrEmpty(dic2["need"]) || dic2["need"].Equals("0"))
                 return;
 
