@@ -1,5 +1,5 @@
 // The example that does Unity's part for this game: registers the scenes, starts with Loading,
-// runs frames at a fixed step and takes the typed commands of ../shared/GUIDE.md from standard input.
+// runs frames at a fixed step and takes the typed commands listed in README.md from standard input.
 using System;
 using System.Globalization;
 using System.IO;

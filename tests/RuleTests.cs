@@ -5,7 +5,7 @@ using TinyFrameWork;
 using UnityEngine;
 using Xunit;
 
-// The rules, branches and error paths the jobs rest on.
+// The rules, branches and error paths that gameplay rests on.
 public class RuleTests : GameTest
 {
     [Fact]

@@ -3,11 +3,11 @@ using TinyFrameWork;
 using UnityEngine;
 using Xunit;
 
-// One test for each job of GUIDE.md, run through the player's commands.
-public class JobTests : GameTest
+// One test for each thing the game does for the player, run through the player's commands.
+public class GameplayTests : GameTest
 {
     [Fact]
-    public void J01_StartShowsTowerMenuAndWelcome()
+    public void StartShowsTowerMenuAndWelcome()
     {
         Assert.DoesNotContain(EngineLoop.Roots, r => r.name == "Loading");
         Assert.NotNull(GameCommon.FindScene("floor2"));
@@ -26,7 +26,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J02_ClockRunsAndRollsTheDate()
+    public void ClockRunsAndRollsTheDate()
     {
         Do("wait 4.1");
         Assert.Equal(490, Data.clock);
@@ -51,7 +51,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J03_BuildMenuListsPagesFromTables()
+    public void BuildMenuListsPagesFromTables()
     {
         Tap("UIWelcome/bg/close", "UIMainMenu/Tablebtn/buildbtn");
         Assert.Equal("Offices", Label("UIBuild/bg/name"));
@@ -81,7 +81,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J04_PlaceRoomFollowsPointerAndPays()
+    public void PlaceRoomFollowsPointerAndPays()
     {
         Tap("UIWelcome/bg/close", "UIMainMenu/Tablebtn/buildbtn", Offices + "2");
         Assert.Equal("Requires 5 stars", Toast);
@@ -118,7 +118,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J05_ConstructionCountsDownAndFinishesForDiamonds()
+    public void ConstructionCountsDownAndFinishesForDiamonds()
     {
         Tap("UIWelcome/bg/close");
         Build(1, 1);
@@ -139,7 +139,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J06_AddFloorsAndColumn()
+    public void AddFloorsAndColumn()
     {
         Data.cash = 100000;
         Data.diamond = 1000;
@@ -165,7 +165,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J07_PeepsWorkVisitAndLeave()
+    public void PeepsWorkVisitAndLeave()
     {
         Tap("UIWelcome/bg/close");
         Build(1, 1);
@@ -191,7 +191,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J08_TapPeepShowsBubbleAndVoice()
+    public void TapPeepShowsBubbleAndVoice()
     {
         Tap("UIWelcome/bg/close");
         Build(1, 1);
@@ -209,7 +209,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J09_TapRoomShowsInfoAndEvicts()
+    public void TapRoomShowsInfoAndEvicts()
     {
         Tap("UIWelcome/bg/close");
         Build(1, 1);
@@ -240,7 +240,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_RoomsEarnAndReportPaysAtMidnight()
+    public void RoomsEarnAndReportPaysAtMidnight()
     {
         Tap("UIWelcome/bg/close");
         Build(1, 1);
@@ -272,7 +272,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_MissingServiceAsksThenMovesOut()
+    public void MissingServiceAsksThenMovesOut()
     {
         Tap("UIWelcome/bg/close");
         Build(3, 201);
@@ -303,7 +303,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_ShopSellsUpgradesAndRefusesPacks()
+    public void ShopSellsUpgradesAndRefusesPacks()
     {
         Data.day = 2;
         Data.diamond = 80;
@@ -326,7 +326,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_FullScreenAdEvery300sUnlessRemoved()
+    public void FullScreenAdEvery300sUnlessRemoved()
     {
         Do("wait 29.9");
         Assert.Equal(0, Count("[ad] "));
@@ -341,7 +341,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_SettingsSwitchLanguageRateAndExit()
+    public void SettingsSwitchLanguageRateAndExit()
     {
         Do("key Escape");
         Assert.True(Ui("UISetting/taptable/btn0").GetComponent<UIToggle>().value);
@@ -363,7 +363,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J15_RatePromptOncePerDay()
+    public void RatePromptOncePerDay()
     {
         At(1439, 0.2f);
         Do("tap UI Root/UIReport/bg/close", "wait 2.1");
@@ -378,7 +378,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J16_MessageWithRateFlagAndToast()
+    public void MessageWithRateFlagAndToast()
     {
         Tap("UIWelcome/bg/close");
         Build(1, 1);
@@ -398,7 +398,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J17_SaveAndResume()
+    public void SaveAndResume()
     {
         Tap("UIWelcome/bg/close");
         Build(1, 1);
@@ -424,7 +424,7 @@ public class JobTests : GameTest
     [InlineData("fr", "Bureaux", "Welcome")]
     [InlineData("it", "Uffici", "Welcome")]
     [InlineData("es", "Oficinas", "Welcome")]
-    public void J18_SixLanguages(string lang, string offices, string welcome)
+    public void SixLanguages(string lang, string offices, string welcome)
     {
         PlayerPrefs.SetString("lang", lang);
         Restart();
@@ -439,7 +439,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J19_CameraZoomLimitAndBounds()
+    public void CameraZoomLimitAndBounds()
     {
         Do("zoom 5");
         Assert.Equal(3.5f, Camera.main.orthographicSize);
@@ -451,7 +451,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J20_SoundsOnceWithin02sAndMusicLoops()
+    public void SoundsOnceWithin02sAndMusicLoops()
     {
         Assert.Equal(1, Count("[sound] bgm"));
         Tap("UIWelcome/bg/close", "UIMainMenu/Tablebtn/buildbtn");
@@ -464,7 +464,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J21_LeaderboardOnlyWhenSignedIn()
+    public void LeaderboardOnlyWhenSignedIn()
     {
         Tap("UIWelcome/bg/close");
         int shown = UIManager.GetInstance().shownWindows.Count;
