@@ -25,7 +25,7 @@ public class AITask
 		{
 			tickTime = 0f;
 			// Later checks come every TimeDiff to TimeDiff+4 seconds, which staggers agents.
-			DiffCheckStateTime = (float)(TimeDiff + UnityEngine.Random.Range(0, 5));
+			DiffCheckStateTime = TimeDiff + UnityEngine.Random.Range(0, 5);
 			SwichTaskState();
 		}
 	}

@@ -430,7 +430,7 @@ public class BuildManager : MonoBehaviour
             // Snaps to the grid: x is floored to a 100 multiple after shifting left by half the
             // room width, so the cursor stays near the room's centre, and y is floored to a 300
             // floor band. For example, x 430 with width 200 gives 300.
-            r = new Vector3((Mathf.Floor((r.x-mwidth*0.5f) / 100))*100, (Mathf.Floor(r.y / 300))*300, 0);
+            r = new Vector3((Mathf.Floor((r.x-mwidth*0.5f) / cellBase))*cellBase, (Mathf.Floor(r.y / floorHeigh))*floorHeigh, 0);
 
             // Clamping after snapping keeps the room inside the width * 100 building span and on
             // an existing floor.
@@ -506,7 +506,7 @@ public class BuildManager : MonoBehaviour
         }
         if (editorRoom == null)
         {
-            Debug.LogError(PrefabPathOffice + base.name + " not exsit");
+            Debug.LogError(PrefabPathOffice + name + " not exsit");
             return;
         }
 
@@ -564,15 +564,15 @@ public class BuildManager : MonoBehaviour
 
         // Right clamp: a room of width mwidth may end at most at the building's right edge, 100 *
         // width.
-        if (point.x+mwidth > 100*PlayerData.Instance.width)
-            point.x = 100 * PlayerData.Instance.width-mwidth;
+        if (point.x+mwidth > cellBase*PlayerData.Instance.width)
+            point.x = cellBase * PlayerData.Instance.width-mwidth;
 
         if (point.y < 0)
             point.y = 0;
 
         // The top allowed y is the highest existing floor, (height - 1) * 300.
-        if (point.y > (PlayerData.Instance.height-1) * 300)
-            point.y = (PlayerData.Instance.height-1) * 300;
+        if (point.y > (PlayerData.Instance.height-1) * floorHeigh)
+            point.y = (PlayerData.Instance.height-1) * floorHeigh;
 
         return point;
     }
@@ -637,8 +637,8 @@ public class BuildManager : MonoBehaviour
 
             RoomData data = new RoomData();
             data.code = mEditorRoomCode;
-            data.locX = (float)mEditorRoom.transform.localPosition.x;
-            data.locY = (float)mEditorRoom.transform.localPosition.y;
+            data.locX = mEditorRoom.transform.localPosition.x;
+            data.locY = mEditorRoom.transform.localPosition.y;
             data.width = mEditorRoom.GetComponent<UISprite>().width;
             data.RoomID =PlayerData.Instance.CreateUniqueID();
 

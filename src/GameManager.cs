@@ -364,7 +364,7 @@ public class GameManager : MonoBehaviour
         PropsNode ret = null;
         foreach (PropsNode node in PlayerData.Instance.sPropsNodes)
         {
-            if ((int)node.peepType == 0)
+            if (node.peepType == PeepType.visitor)
             {
                 index++;
                 if (UnityEngine.Random.Range(0, index) == 0)
@@ -381,7 +381,7 @@ public class GameManager : MonoBehaviour
         int ret = 0;
         foreach (PropsNode node in PlayerData.Instance.sPropsNodes)
         {
-            if ((int)node.peepType == 0)
+            if (node.peepType == PeepType.visitor)
             {
                 ret++;
             }
@@ -425,7 +425,7 @@ public class GameManager : MonoBehaviour
         PropsNode ret = null;
         foreach (PropsNode node in PlayerData.Instance.sPropsNodes)
         {
-            if ((int)node.peepType == 0)
+            if (node.peepType == PeepType.visitor)
             {
                 RoomData room = GetRoombyRoomID(node.RoomID);
                 if ((room != null) && (room.code > 100) && (room.code < 200))

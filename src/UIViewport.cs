@@ -20,7 +20,7 @@ public class UIViewport : MonoBehaviour
 
 	private void Start()
 	{
-		this.mCam = base.GetComponent<Camera>();
+		this.mCam = GetComponent<Camera>();
 		if (this.sourceCamera == null)
 		{
 			this.sourceCamera = Camera.main;
@@ -37,7 +37,7 @@ public class UIViewport : MonoBehaviour
 				Vector3 vector2 = this.sourceCamera.WorldToScreenPoint(this.bottomRight.position);
 				// Screen y grows upward, so bottomRight gives the bottom edge. Markers at y 600
 				// and 200 on an 800px screen give y 0.25, height 0.5.
-				Rect rect = new Rect(vector.x / (float)Screen.width, vector2.y / (float)Screen.height, (vector2.x - vector.x) / (float)Screen.width, (vector.y - vector2.y) / (float)Screen.height);
+				Rect rect = new Rect(vector.x / Screen.width, vector2.y / Screen.height, (vector2.x - vector.x) / Screen.width, (vector.y - vector2.y) / Screen.height);
 				// With fullSize 1, that half-height rect gives orthographicSize 0.5.
 				float num = this.fullSize * rect.height;
 				if (rect != this.mCam.rect)

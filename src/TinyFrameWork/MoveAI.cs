@@ -260,11 +260,11 @@ public class MoveAI : MonoBehaviour
                 transform.localScale = Vector3.one;
                 if (oldState == MoveState.Right)
                 {
-                    LocalPosition  = new Vector3(LiftX +(float)(0.9) * MIN ,LocalPosition.y,0 );
+                    LocalPosition  = new Vector3(LiftX +0.9f * MIN ,LocalPosition.y,0 );
                 }
                 else if (oldState == MoveState.Left)
                 {
-                    LocalPosition = new Vector3(LiftX - (float)(0.9) * MIN, LocalPosition.y, 0);
+                    LocalPosition = new Vector3(LiftX - 0.9f * MIN, LocalPosition.y, 0);
                 }
               
             }
@@ -355,7 +355,7 @@ public class MoveAI : MonoBehaviour
                         continue;
                     }
                     
-                    if(pd.state == MoveState.Arrive && Vector3.Distance(p.position,pd.curPostion) < (10)){
+                    if(pd.state == MoveState.Arrive && Vector3.Distance(p.position,pd.curPostion) < 10){
                         diffPeople = true;
                         break;
                     }
@@ -384,8 +384,8 @@ public class MoveAI : MonoBehaviour
                         {
                             if (roomData.time == 0)
                             {
-                                roomData.other += (int)Config.visitorCost;
-                                GameManager.Instance.AddCash((int)Config.visitorCost, false);
+                                roomData.other += Config.visitorCost;
+                                GameManager.Instance.AddCash(Config.visitorCost, false);
                                 TinyFrameWork.UIRoomInfo.RefreshUIRoomInfo();
                             }
                             break;

@@ -181,7 +181,7 @@ namespace TinyFrameWork
                 Transform panel = GameUtility.FindDeepChild(gameObject, "Panel" + i);
                 if (panel != null)
                 {
-                    panel.gameObject.SetActive(page == i ? true : false);
+                    panel.gameObject.SetActive(page == i);
                 }
             }
 
