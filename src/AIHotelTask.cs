@@ -34,10 +34,10 @@ public class AIHotelTask : AITask
 		}
 		else if (!isGoHome && PlayerData.Instance.clock > goHomeTime)
 		{
-			PropsNode hotelSeatbyRoomId = GameManager.Instance.GetHotelSeatbyRoomId(moveAI.bornNode.RoomID);
-			if (hotelSeatbyRoomId != null)
+			PropsNode hotelSeat = GameManager.Instance.GetHotelSeatbyRoomId(moveAI.bornNode.RoomID);
+			if (hotelSeat != null)
 			{
-				moveAI.SetTartget(hotelSeatbyRoomId.position);
+				moveAI.SetTartget(hotelSeat.position);
 				isGoHome = true;
 			}
 			else
@@ -57,10 +57,10 @@ public class AIHotelTask : AITask
 			}
 			else
 			{
-				PropsNode randomRestaurantNode = GameManager.Instance.GetRandomRestaurantNode();
-				if (randomRestaurantNode != null)
+				PropsNode restaurantNode = GameManager.Instance.GetRandomRestaurantNode();
+				if (restaurantNode != null)
 				{
-					moveAI.SetTartget(randomRestaurantNode.position);
+					moveAI.SetTartget(restaurantNode.position);
 				}
 				else
 				{
@@ -75,10 +75,10 @@ public class AIHotelTask : AITask
 		}
 		else if (PlayerData.Instance.clock > goHomeTime && PlayerData.Instance.clock < 1440)
 		{
-			PropsNode hotelSeatbyRoomId2 = GameManager.Instance.GetHotelSeatbyRoomId(moveAI.bornNode.RoomID);
-			if (hotelSeatbyRoomId2 != null)
+			PropsNode hotelSeat = GameManager.Instance.GetHotelSeatbyRoomId(moveAI.bornNode.RoomID);
+			if (hotelSeat != null)
 			{
-				moveAI.SetTartget(hotelSeatbyRoomId2.position);
+				moveAI.SetTartget(hotelSeat.position);
 			}
 			else
 			{

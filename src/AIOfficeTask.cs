@@ -50,10 +50,10 @@ public class AIOfficeTask : AITask
 		}
 		if (!isSuper && PlayerData.Instance.clock > SuperTime && PlayerData.Instance.clock <= LeftWorkTime)
 		{
-			PropsNode randomRestaurantNode = GameManager.Instance.GetRandomRestaurantNode();
-			if (randomRestaurantNode != null)
+			PropsNode restaurantNode = GameManager.Instance.GetRandomRestaurantNode();
+			if (restaurantNode != null)
 			{
-				moveAI.SetTartget(randomRestaurantNode.position);
+				moveAI.SetTartget(restaurantNode.position);
 			}
 			else
 			{
@@ -67,10 +67,10 @@ public class AIOfficeTask : AITask
 		}
 		if (!isLuanch && PlayerData.Instance.clock > LuanchTime && PlayerData.Instance.clock <= SuperTime)
 		{
-			PropsNode randomRestaurantNode2 = GameManager.Instance.GetRandomRestaurantNode();
-			if (randomRestaurantNode2 != null)
+			PropsNode restaurantNode = GameManager.Instance.GetRandomRestaurantNode();
+			if (restaurantNode != null)
 			{
-				moveAI.SetTartget(randomRestaurantNode2.position);
+				moveAI.SetTartget(restaurantNode.position);
 			}
 			else
 			{
@@ -94,21 +94,21 @@ public class AIOfficeTask : AITask
 
 	public override void Reset()
 	{
-		bool flag = true;
-		Dictionary<string, string> dictionary = TableManager.Instance.mRoomInfoConfig[GameManager.Instance.GetRoomCodeByRoomID(moveAI.bornNode.RoomID) + string.Empty];
+		bool hasHours = true;
+		Dictionary<string, string> roomInfo = TableManager.Instance.mRoomInfoConfig[GameManager.Instance.GetRoomCodeByRoomID(moveAI.bornNode.RoomID) + string.Empty];
 		// A "0" start or end means the room has no configured hours, so the random defaults apply.
-		if (dictionary == null || dictionary["start"].Equals("0") || dictionary["end"].Equals("0"))
+		if (roomInfo == null || roomInfo["start"].Equals("0") || roomInfo["end"].Equals("0"))
 		{
-			flag = false;
+			hasHours = false;
 		}
 		// A configured start of 540 gives 500 to 559. Without one, the range is 480 to 599.
-		GoWrokTime = ((!flag) ? (480 + UnityEngine.Random.Range(0, 120)) : (int.Parse(dictionary["start"]) + UnityEngine.Random.Range(0, 60) - 40));
+		GoWrokTime = hasHours ? (int.Parse(roomInfo["start"]) + UnityEngine.Random.Range(0, 60) - 40) : (480 + UnityEngine.Random.Range(0, 120));
 		isGoWork = false;
 		LuanchTime = 660 + UnityEngine.Random.Range(0, 120);
 		isLuanch = false;
 		SuperTime = 1020 + UnityEngine.Random.Range(0, 120);
 		isSuper = false;
-		LeftWorkTime = ((!flag) ? (1020 + UnityEngine.Random.Range(0, 150)) : (int.Parse(dictionary["end"]) + UnityEngine.Random.Range(0, 30)));
+		LeftWorkTime = hasHours ? (int.Parse(roomInfo["end"]) + UnityEngine.Random.Range(0, 30)) : (1020 + UnityEngine.Random.Range(0, 150));
 		// Caps departure ten below the 1440 bound the clock is compared against.
 		if (LeftWorkTime > 1430)
 		{

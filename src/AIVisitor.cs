@@ -22,10 +22,10 @@ public class AIVisitor : AITask
 			moveAI.SetTartget(PeepsManager.Instance.Station);
 			return;
 		}
-		PropsNode randomVistorNode = GameManager.Instance.GetRandomVistorNode();
-		if (randomVistorNode != null)
+		PropsNode visitorNode = GameManager.Instance.GetRandomVistorNode();
+		if (visitorNode != null)
 		{
-			moveAI.SetTartget(randomVistorNode.position);
+			moveAI.SetTartget(visitorNode.position);
 		}
 		else
 		{

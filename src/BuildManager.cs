@@ -161,16 +161,16 @@ public class BuildManager : MonoBehaviour
             // Every third roof piece, at i = 1, 4, 7 and so on, uses the alternate sprite; AddCell
             // applies the same rule to keep the pattern when columns are added.
             string prefabname = (i%3==1)?"roofmid1":"roofmid";
-            GameObject go1 = Resources.Load<GameObject>(PrefabPath + prefabname);
-            GameObject rightedg = GameCommon.Instantiate(top, go1);
-            rightedg.name = "top_" + i;
-            rightedg.transform.localPosition = new Vector3(cellBase * i, 0, 0);
+            GameObject roofPrefab = Resources.Load<GameObject>(PrefabPath + prefabname);
+            GameObject roof = GameCommon.Instantiate(top, roofPrefab);
+            roof.name = "top_" + i;
+            roof.transform.localPosition = new Vector3(cellBase * i, 0, 0);
         }
 
-        GameObject go2 = Resources.Load<GameObject>(PrefabPath + "roofright");
-        GameObject rightededge = GameCommon.Instantiate(top, go2);
-        rightededge.name = "roofright";
-        rightededge.transform.localPosition = new Vector3(cellBase * PlayerData.Instance.width, 0, 0);
+        GameObject roofRightPrefab = Resources.Load<GameObject>(PrefabPath + "roofright");
+        GameObject roofRight = GameCommon.Instantiate(top, roofRightPrefab);
+        roofRight.name = "roofright";
+        roofRight.transform.localPosition = new Vector3(cellBase * PlayerData.Instance.width, 0, 0);
 
 
     }
@@ -325,13 +325,13 @@ public class BuildManager : MonoBehaviour
         // edges by these exact names.
         for (int i = 0; i < PlayerData.Instance.width; i++)
         {
-            GameObject go1 = Resources.Load<GameObject>(PrefabPath + "cell");
-            GameObject cell = GameCommon.Instantiate(floorgo, go1);
+            GameObject cellPrefab = Resources.Load<GameObject>(PrefabPath + "cell");
+            GameObject cell = GameCommon.Instantiate(floorgo, cellPrefab);
             cell.name = "cell_"+floor+"_"+ i;
             cell.transform.localPosition = new Vector3(cellBase * i, 0, 0);
         }
-        GameObject go2 = Resources.Load<GameObject>(PrefabPath + "rightedge");
-        GameObject rightedg = GameCommon.Instantiate(floorgo, go2);
+        GameObject edgePrefab = Resources.Load<GameObject>(PrefabPath + "rightedge");
+        GameObject rightedg = GameCommon.Instantiate(floorgo, edgePrefab);
         rightedg.name = "right_" + floor;
 
         rightedg.transform.localPosition = new Vector3(cellBase * PlayerData.Instance.width, 0, 0);
@@ -353,19 +353,19 @@ public class BuildManager : MonoBehaviour
             GameObject right = GameCommon.FindScene("right_" + floor);
             right.transform.localPosition = new Vector3(cellBase * (PlayerData.Instance.width+1), 0, 0);
 
-            GameObject go1 = Resources.Load<GameObject>(PrefabPath + "cell");
-            GameObject cell = GameCommon.Instantiate(right.transform.parent.gameObject, go1);
+            GameObject cellPrefab = Resources.Load<GameObject>(PrefabPath + "cell");
+            GameObject cell = GameCommon.Instantiate(right.transform.parent.gameObject, cellPrefab);
             cell.name = "cell_" + floor + "_" + (PlayerData.Instance.width);
             cell.transform.localPosition = new Vector3(cellBase * PlayerData.Instance.width, 0, 0);
         }
 
 
 
-        GameObject top0 = GameCommon.FindScene("roofright");
-        top0.transform.localPosition = new Vector3(cellBase * (PlayerData.Instance.width+1), 0, 0);
+        GameObject roofRight = GameCommon.FindScene("roofright");
+        roofRight.transform.localPosition = new Vector3(cellBase * (PlayerData.Instance.width+1), 0, 0);
         string prefabname = (PlayerData.Instance.width % 3 == 1) ? "roofmid1" : "roofmid";
         GameObject go = Resources.Load<GameObject>(PrefabPath + prefabname);
-        GameObject top = GameCommon.Instantiate(top0.transform.parent.gameObject, go);
+        GameObject top = GameCommon.Instantiate(roofRight.transform.parent.gameObject, go);
         top.name = "top_" + (PlayerData.Instance.width);
         top.transform.localPosition = new Vector3(cellBase * PlayerData.Instance.width, 0, 0);
 
@@ -584,7 +584,7 @@ public class BuildManager : MonoBehaviour
     /// <returns></returns>
     public bool CheckRoomFitState(Vector3 loc)
     {
-        bool flag = true;
+        bool isfit = true;
         foreach (RoomData d in PlayerData.Instance.sRoomDatas)
         {
             //in same Y layer
@@ -593,19 +593,19 @@ public class BuildManager : MonoBehaviour
                 //start < no end
                 if (d.locX <= loc.x && (d.locX + d.width) > loc.x)
                 {
-                    flag = false;
+                    isfit = false;
                     break;
                 }
                 //starts before the new end and ends after the new start: any other overlap, a covered room too
                 else if (d.locX < (loc.x + mEditorRoomUISpite.width) && (d.locX + d.width) > loc.x)
                 {
-                    flag = false;
+                    isfit = false;
                     break;
                 }
             }
         }
 
-        return flag;
+        return isfit;
     }
     
     /// <summary>
@@ -667,12 +667,12 @@ public class BuildManager : MonoBehaviour
 
             //pay the cash
             int price = int.Parse(dic["cash"]);
-            int price1 = int.Parse(dic["diamond"]);
+            int diamondPrice = int.Parse(dic["diamond"]);
             GameManager.Instance.AddCash(-price);
             // Build spending is tracked separately from the cash balance.
             PlayerData.Instance.reortBuild -= price;
             //pay the coin
-            GameManager.Instance.AddDiamond(-price1);
+            GameManager.Instance.AddDiamond(-diamondPrice);
 
 
             //show want moving for first office
@@ -840,16 +840,16 @@ public class BuildManager : MonoBehaviour
             if (maskGo != null)
             {
 
-                UISprite tempsprite = maskGo.GetComponent<UISprite>();
-                if (tempsprite != null)
+                UISprite maskSprite = maskGo.GetComponent<UISprite>();
+                if (maskSprite != null)
                 {
                     if (isHilight)
                     {
-                        tempsprite.color = Color.green;
+                        maskSprite.color = Color.green;
                     }
                     else
                     {
-                        tempsprite.color = Color.white;
+                        maskSprite.color = Color.white;
                     }
                 }
             }

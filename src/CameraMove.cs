@@ -51,9 +51,9 @@ public class CameraMove : MonoBehaviour {
         p.phase = TouchPhase.Canceled;
         if (Input.touchCount > 0)
         {
-            Touch ac = Input.touches[0];
-            p.phase = ac.phase;
-            p.position =ac.position;
+            Touch touch = Input.touches[0];
+            p.phase = touch.phase;
+            p.position =touch.position;
         }
         return p;
     }

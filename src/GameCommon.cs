@@ -384,9 +384,9 @@ public class GameCommon : MonoBehaviour
     /// </summary>
     public static int CreateRandom(int origin, float low, float up)
     {
-        int mi = (int)(origin * low);
-        int mj = (int)(origin * up);
-        return Mathf.Max(1, origin + UnityEngine.Random.Range(mi, mj) + UnityEngine.Random.Range(-4, 4));
+        int min = (int)(origin * low);
+        int max = (int)(origin * up);
+        return Mathf.Max(1, origin + UnityEngine.Random.Range(min, max) + UnityEngine.Random.Range(-4, 4));
     }
 
     public static int CreateRandom(float origin, float low, float up)

@@ -299,22 +299,22 @@ public class GameManager : MonoBehaviour
     public int GetRoomIndexbyRoomID(int roomID)
     {
         int index = 0;
-        RoomData params1Data = null;
+        RoomData roomData = null;
         foreach (RoomData m in PlayerData.Instance.sRoomDatas)
         {
             if (m.RoomID == roomID)
             {
-                params1Data = m;
+                roomData = m;
                 break;
             }
         }
 
-        if (params1Data == null)
+        if (roomData == null)
             return index;
 
         foreach (var m in PlayerData.Instance.sRoomDatas)
         {
-            if (m.RoomID != roomID && Mathf.Abs(m.locY - params1Data.locY) < 1f && m.locX < params1Data.locX)
+            if (m.RoomID != roomID && Mathf.Abs(m.locY - roomData.locY) < 1f && m.locX < roomData.locX)
             {
                 index++;
             }
@@ -324,16 +324,16 @@ public class GameManager : MonoBehaviour
 
     public RoomData GetRoombyRoomID(int roomID)
     {
-        RoomData params1Data = null;
+        RoomData roomData = null;
         foreach (RoomData m in PlayerData.Instance.sRoomDatas)
         {
             if (m.RoomID == roomID)
             {
-                params1Data = m;
+                roomData = m;
                 break;
             }
         }
-        return params1Data;
+        return roomData;
     }
 
     public static int GetCostWhenAddFloor(int floor)
@@ -575,8 +575,8 @@ public class GameManager : MonoBehaviour
                 if (PlayerData.Instance.clock <= end && PlayerData.Instance.clock >= start)
                 {
                     // For example, today = 100 with factor 1 earns between 5 and 40.
-                    int ta = (int)UnityEngine.Random.Range(0.05f * today * time_factor, 0.4f * today * time_factor);
-                    r.earn += ta;
+                    int earn = (int)UnityEngine.Random.Range(0.05f * today * time_factor, 0.4f * today * time_factor);
+                    r.earn += earn;
                 }
             }
             UIRoomInfo.RefreshUIRoomInfo();
@@ -609,11 +609,11 @@ public class GameManager : MonoBehaviour
                     var dic = TableManager.Instance.mRoomInfoConfig[r.code + String.Empty];
                     if (!String.IsNullOrEmpty(dic["need"]) && !dic["need"].Equals("0"))
                     {
-                        int rr = int.Parse(dic["need"]);
+                        int needCode = int.Parse(dic["need"]);
                         bool hasRoom = false;
-                        foreach (var rrr in PlayerData.Instance.sRoomDatas)
+                        foreach (var room in PlayerData.Instance.sRoomDatas)
                         {
-                            if (rrr.code == rr)
+                            if (room.code == needCode)
                             {
                                 hasRoom = true;
                                 break;
@@ -639,9 +639,9 @@ public class GameManager : MonoBehaviour
             {
                 selectRoomData.lastHintTime = GetYearTimeFormat();
                 selectRoomData.removeDay--;
-                var _data = new ShowWindowData();
-                _data.data = selectRoomData;
-                UIManager.GetInstance().ShowWindow(WindowID.WindowID_UIHint, _data);
+                var hintData = new ShowWindowData();
+                hintData.data = selectRoomData;
+                UIManager.GetInstance().ShowWindow(WindowID.WindowID_UIHint, hintData);
             }
         }
     }

@@ -28,7 +28,7 @@ public class LocalizeManager
     }
 
     /// <summary>
-    /// Loads the file "text/&lt;lang&gt;" once; a missing file throws when ta.text is read.
+    /// Loads the file "text/&lt;lang&gt;" once; a missing file throws when textAsset.text is read.
     /// </summary>
     public void InitTable()
     {
@@ -43,8 +43,8 @@ public class LocalizeManager
 
     private void ReadTableConfig(Dictionary<string, string> mDic, string name)
     {
-        var ta = Resources.Load(name, typeof(TextAsset)) as TextAsset;
-        string[] lines = ta.text.Split(new char[] { '\n' });
+        var textAsset = Resources.Load(name, typeof(TextAsset)) as TextAsset;
+        string[] lines = textAsset.text.Split(new char[] { '\n' });
         for (int i = 0; i < lines.Length; i++)
         {
             // Lines that are empty, blank or start with a tab are skipped. A line is split as
@@ -54,18 +54,18 @@ public class LocalizeManager
             {
                 continue;
             }
-            var array_t = lines[i].Split('\t');
+            var parts = lines[i].Split('\t');
             var key = string.Empty;
             var value = string.Empty;
-            if (array_t.Length > 1)
+            if (parts.Length > 1)
             {
-                key = array_t[0];
+                key = parts[0];
                 if (string.IsNullOrEmpty(key))
                 {
                     continue;
                 }
 
-                value = array_t[1].Replace("\\n", "\n");
+                value = parts[1].Replace("\\n", "\n");
             }
             else
             {

@@ -59,10 +59,10 @@ public class PeepsManager : MonoBehaviour
             tmpBornDistance = Vector3.zero;
         }
         lastSqawnTime = Time.realtimeSinceStartup;
-        var respStr = GetPrefabsName(peepData);
-        Debug.Log("SpawnPeep name =" + respStr);
-        var respEff = Resources.Load<GameObject>(prefabsPeepsPath + respStr);
-        var go = GameCommon.Instantiate(gameObject, respEff);
+        var prefabName = GetPrefabsName(peepData);
+        Debug.Log("SpawnPeep name =" + prefabName);
+        var prefab = Resources.Load<GameObject>(prefabsPeepsPath + prefabName);
+        var go = GameCommon.Instantiate(gameObject, prefab);
         if (isAddInterval)
         {
             // The offset is added only to new peeps; reloaded peeps keep their saved position.
@@ -83,10 +83,10 @@ public class PeepsManager : MonoBehaviour
 
     string GetPrefabsName(PeepData peepData)
     {
-        var tt = peepData.bornNode.peepType.ToString();
+        var typeName = peepData.bornNode.peepType.ToString();
         // Prefab names follow "<peepType>_female" or "<peepType>_male", with gender 0 meaning
         // female.
-        return tt + "_" + (peepData.gender == 0 ? "female" : "male");
+        return typeName + "_" + (peepData.gender == 0 ? "female" : "male");
     }
 
     public PeepData CreatePeepsDataConfigByPropsNode(PropsNode propsNode)
@@ -98,10 +98,10 @@ public class PeepsManager : MonoBehaviour
         peepData.curPostion = Station;
         // Gender is 0 or 1; Random.Range with ints excludes the upper bound.
         peepData.gender = Random.Range(0, 2);
-        var tt = peepData.gender == 0 ? TableManager.Instance.nameFemales : TableManager.Instance.nameMales;
+        var firstNames = peepData.gender == 0 ? TableManager.Instance.nameFemales : TableManager.Instance.nameMales;
         var nameLast = TableManager.Instance.nameLastname;
         // Throws if a name table is empty, since Random.Range(0, 0) returns 0.
-        peepData.name = tt[Random.Range(0, tt.Count)] + " " + nameLast[Random.Range(0, nameLast.Count)];
+        peepData.name = firstNames[Random.Range(0, firstNames.Count)] + " " + nameLast[Random.Range(0, nameLast.Count)];
         return peepData;
     }
 
@@ -116,25 +116,25 @@ public class PeepsManager : MonoBehaviour
             Debug.LogError("AddPeepsByRoomProps roomObj == null");
             return;
         }
-        var components = roomObj.GetComponent<NodeComponet>();
-        if (components == null)
+        var nodeComponent = roomObj.GetComponent<NodeComponet>();
+        if (nodeComponent == null)
         {
             Debug.LogError("NodeComponet == null " + roomObj.name);
             return;
         }
-        List<NodeInfo> posList = components.sNodes;
+        List<NodeInfo> posList = nodeComponent.sNodes;
         var roomData = roomObj.GetComponent<RoomComponet>().roomData;
         for (int j = 0; j < posList.Count; j++)
         {
-            var tmp = posList[j];
+            var nodeInfo = posList[j];
             //生成对应的点位数据
             var propsNode = new PropsNode()
             {
                 RoomID = roomData.RoomID,
-                positionType = tmp.positionType,
-                position = roomObj.transform.localPosition + new Vector3(tmp.offsetX, 0),
-                offsetY = tmp.offsetY,
-                peepType = tmp.peepType,
+                positionType = nodeInfo.positionType,
+                position = roomObj.transform.localPosition + new Vector3(nodeInfo.offsetX, 0),
+                offsetY = nodeInfo.offsetY,
+                peepType = nodeInfo.peepType,
                 propsNodeID = PlayerData.Instance.CreateUniqueID()
             };
             PlayerData.Instance.sPropsNodes.Add(propsNode);
@@ -176,20 +176,20 @@ public class PeepsManager : MonoBehaviour
             }
             // More hotel rooms make spawning likelier: with 5 rooms the chance is 1 in 50 per
             // minute.
-            int tmp = 250 / hotelRoomCnt;
-            tmp = Mathf.Max(1, tmp);
+            int hotelOdds = 250 / hotelRoomCnt;
+            hotelOdds = Mathf.Max(1, hotelOdds);
 
             // Taller buildings spawn more often: height 3 gives 1 in 200, height 600 or more gives
             // every minute.
-            int width = 600 / PlayerData.Instance.height;
-            width = Mathf.Max(1, width);
+            int heightOdds = 600 / PlayerData.Instance.height;
+            heightOdds = Mathf.Max(1, heightOdds);
             if ((PlayerData.Instance.clock > 11 * 60 && PlayerData.Instance.clock < 13 * 60) || (PlayerData.Instance.clock > 17 * 60 && PlayerData.Instance.clock < 20 * 60))
             {
                 // Lunch and evening hours divide the odds by 1.5, e.g. 200 becomes 133.
-                width = (int)(width / 1.5f);
+                heightOdds = (int)(heightOdds / 1.5f);
             }
-            width = Mathf.Max(1, width);
-            if (Random.Range(0, width) == 0 || Random.Range(0, tmp) == 0)
+            heightOdds = Mathf.Max(1, heightOdds);
+            if (Random.Range(0, heightOdds) == 0 || Random.Range(0, hotelOdds) == 0)
             {
                 var propsNode = GameManager.Instance.GetRandomVistorNode();
                 if (propsNode != null)
@@ -206,14 +206,14 @@ public class PeepsManager : MonoBehaviour
 
     public void OnClickPeople(GameObject go)
     {
-        var Component = go.GetComponent<PeepDataComponet>();
-        if (Component == null)
+        var peepComponent = go.GetComponent<PeepDataComponet>();
+        if (peepComponent == null)
         {
             Debug.LogError("PeepDataComponet == null " + go.name);
             return;
         }
         TinyFrameWork.ShowWindowData data = new TinyFrameWork.ShowWindowData();
-        data.data = Component.peepData;
+        data.data = peepComponent.peepData;
         data.obj = go;
         // Closes the room window first so both info windows are never open at once.
         TinyFrameWork.UIManager.GetInstance().HideWindow(TinyFrameWork.WindowID.WindowID_UIRoomInfo, null);
@@ -225,7 +225,7 @@ public class PeepsManager : MonoBehaviour
         else
         {
             TinyFrameWork.UIManager.GetInstance().ShowWindow(TinyFrameWork.WindowID.WindowID_UIPeopleInfo, data);
-            PlaySoundByClickPerson(Component.peepData);
+            PlaySoundByClickPerson(peepComponent.peepData);
         }
     }
 

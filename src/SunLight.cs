@@ -26,8 +26,8 @@ public class SunLight : MonoBehaviour
         {
             // Subtracts the 780-minute span; at 12:00 (720) this gives 60, then 0.094 minus 0.1
             // clamps to 0.
-            int tmp = Mathf.Abs(PlayerData.Instance.clock - (mEndTime - mStartTime));
-            float t = tmp * 0.4f / 255f;
+            int offset = Mathf.Abs(PlayerData.Instance.clock - (mEndTime - mStartTime));
+            float t = offset * 0.4f / 255f;
             // Alpha always stays between 0 and 0.3.
             t = Mathf.Clamp(t - 0.1f, 0f, 0.3f);
             mColor.a = t;

@@ -69,22 +69,22 @@ public class TableManager
             {
                 continue;
             }
-            var map_ = new Dictionary<string, string>();
-            string[] contexts = allLines[i].Split("|"[0]);
+            var row = new Dictionary<string, string>();
+            string[] values = allLines[i].Split("|"[0]);
 
             // Column 0 is the row key and is not stored in the row map.
-            for (int j = 1; j < contexts.Length; j++)
+            for (int j = 1; j < values.Length; j++)
             {
                 // Throws if a row has more columns than the header or repeats a column name.
-                map_.Add(labels[j].Trim(), contexts[j].Trim());
+                row.Add(labels[j].Trim(), values[j].Trim());
             }
             // Duplicate row keys throw on Add.
-            mDic.Add(contexts[0].Trim(), map_);
+            mDic.Add(values[0].Trim(), row);
         }
     }
 
 
-    private void ReadTableLine(List<string> l, string name)
+    private void ReadTableLine(List<string> list, string name)
     {
         var textAsset = Resources.Load(name, typeof(TextAsset)) as TextAsset;
         string[] allLines = textAsset.text.Split('\n');
@@ -95,7 +95,7 @@ public class TableManager
             {
                 continue;
             }
-            l.Add(allLines[i].Trim());
+            list.Add(allLines[i].Trim());
         }
     }
 
@@ -105,14 +105,14 @@ public class TableManager
     public static string GetString(string key)
     {
         // Language column is "cn" or "en"; every string row must have it or lookup throws.
-        var v = "en";
+        var column = "en";
         if (GameManager.isChineseLanguage())
         {
-            v = "cn";
+            column = "cn";
         }
         if (Instance.mStringConfig.ContainsKey(key))
         {
-            return Instance.mStringConfig[key][v].ToString();
+            return Instance.mStringConfig[key][column].ToString();
         }
         // Returns null for an unknown key.
         return null;
@@ -122,27 +122,27 @@ public class TableManager
     {
         Dictionary<string, string> retDic = null;
         // Room codes are stored as string keys.
-        var tmpKey = code + string.Empty;
+        var key = code + string.Empty;
         // Tables are searched in this order; the first match wins if a code appears twice.
-        if (Instance.mOfficeConfig.ContainsKey(tmpKey))
+        if (Instance.mOfficeConfig.ContainsKey(key))
         {
-            retDic = Instance.mOfficeConfig[tmpKey];
+            retDic = Instance.mOfficeConfig[key];
         }
-        else if (Instance.mRestaurantConfig.ContainsKey(tmpKey))
+        else if (Instance.mRestaurantConfig.ContainsKey(key))
         {
-            retDic = Instance.mRestaurantConfig[tmpKey];
+            retDic = Instance.mRestaurantConfig[key];
         }
-        else if (Instance.mHotelConfig.ContainsKey(tmpKey))
+        else if (Instance.mHotelConfig.ContainsKey(key))
         {
-            retDic = Instance.mHotelConfig[tmpKey];
+            retDic = Instance.mHotelConfig[key];
         }
-        else if (Instance.mServiceConfig.ContainsKey(tmpKey))
+        else if (Instance.mServiceConfig.ContainsKey(key))
         {
-            retDic = Instance.mServiceConfig[tmpKey];
+            retDic = Instance.mServiceConfig[key];
         }
-        else if (Instance.mRetailConfig.ContainsKey(tmpKey))
+        else if (Instance.mRetailConfig.ContainsKey(key))
         {
-            retDic = Instance.mRetailConfig[tmpKey];
+            retDic = Instance.mRetailConfig[key];
         }
         return retDic;
     }

@@ -33,20 +33,20 @@ public class UIViewport : MonoBehaviour
 		{
 			if (this.topLeft.gameObject.activeInHierarchy)
 			{
-				Vector3 vector = this.sourceCamera.WorldToScreenPoint(this.topLeft.position);
-				Vector3 vector2 = this.sourceCamera.WorldToScreenPoint(this.bottomRight.position);
+				Vector3 topLeftPoint = this.sourceCamera.WorldToScreenPoint(this.topLeft.position);
+				Vector3 bottomRightPoint = this.sourceCamera.WorldToScreenPoint(this.bottomRight.position);
 				// Screen y grows upward, so bottomRight gives the bottom edge. Markers at y 600
 				// and 200 on an 800px screen give y 0.25, height 0.5.
-				Rect rect = new Rect(vector.x / Screen.width, vector2.y / Screen.height, (vector2.x - vector.x) / Screen.width, (vector.y - vector2.y) / Screen.height);
+				Rect rect = new Rect(topLeftPoint.x / Screen.width, bottomRightPoint.y / Screen.height, (bottomRightPoint.x - topLeftPoint.x) / Screen.width, (topLeftPoint.y - bottomRightPoint.y) / Screen.height);
 				// With fullSize 1, that half-height rect gives orthographicSize 0.5.
-				float num = this.fullSize * rect.height;
+				float size = this.fullSize * rect.height;
 				if (rect != this.mCam.rect)
 				{
 					this.mCam.rect = rect;
 				}
-				if (this.mCam.orthographicSize != num)
+				if (this.mCam.orthographicSize != size)
 				{
-					this.mCam.orthographicSize = num;
+					this.mCam.orthographicSize = size;
 				}
 				this.mCam.enabled = true;
 			}

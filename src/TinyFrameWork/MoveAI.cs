@@ -147,10 +147,10 @@ public class MoveAI : MonoBehaviour
 
     void Start()
     {
-        var ddc = gameObject.GetComponent<PeepDataComponet>();
-        if (ddc != null)
+        var dataComponent = gameObject.GetComponent<PeepDataComponet>();
+        if (dataComponent != null)
         {
-            mPeepData = ddc.peepData;
+            mPeepData = dataComponent.peepData;
         }
         if (mPeepData == null)
         {
@@ -306,8 +306,8 @@ public class MoveAI : MonoBehaviour
         {
             if (from == MoveState.Up|| from == MoveState.Down)
             {
-                int a = (int)((LocalPosition.y + 50) / 300f);
-                BuildManager.Instance.OpenLiftAnimation(a);
+                int floor = (int)((LocalPosition.y + 50) / 300f);
+                BuildManager.Instance.OpenLiftAnimation(floor);
                 LocalPosition = new Vector3(LocalPosition.x,GameManager.AlignNumWithUnit(LocalPosition.y, 300f),0);
                 
             }
@@ -318,8 +318,8 @@ public class MoveAI : MonoBehaviour
         {
             if (from == MoveState.Up || from == MoveState.Down)
             {
-                int a = (int)((LocalPosition.y + 50) / 300f);
-                BuildManager.Instance.OpenLiftAnimation(a);
+                int floor = (int)((LocalPosition.y + 50) / 300f);
+                BuildManager.Instance.OpenLiftAnimation(floor);
                 LocalPosition = new Vector3(LocalPosition.x, GameManager.AlignNumWithUnit(LocalPosition.y, 300f), 0);
             }
             SetPeepsImage(PeepsAction.Walk);
@@ -328,8 +328,8 @@ public class MoveAI : MonoBehaviour
         }
         else if (to == MoveState.WaitLift)
         {
-            int a = (int)((LocalPosition.y+50) / 300f);
-            BuildManager.Instance.OpenLiftAnimation(a);
+            int floor = (int)((LocalPosition.y+50) / 300f);
+            BuildManager.Instance.OpenLiftAnimation(floor);
         }
         else if (to == MoveState.InLift)
         {
@@ -484,8 +484,8 @@ public class MoveAI : MonoBehaviour
         int cnt = imageObj.transform.childCount;
         for (int i = 0; i < cnt; i++)
         {
-            var tmp = imageObj.transform.GetChild(i).gameObject;
-            tmp.SetActive(string.Equals(name, tmp.name));
+            var child = imageObj.transform.GetChild(i).gameObject;
+            child.SetActive(string.Equals(name, child.name));
         }
     }
 

@@ -67,8 +67,8 @@ namespace TinyFrameWork
             // "btn", so button names must keep that exact form.
             for (int i = 0; i <= 5; i++)
             {
-                GameObject temp = GameUtility.FindDeepChild(gameObject, "taptable/btn" + i).gameObject;
-                UIEventListener.Get(temp).onClick = OnlickTab;
+                GameObject tabBtn = GameUtility.FindDeepChild(gameObject, "taptable/btn" + i).gameObject;
+                UIEventListener.Get(tabBtn).onClick = OnlickTab;
             }
 
             GameObject addfloorBtn = GameUtility.FindDeepChild(gameObject, "Panel0/scrollview/Table/addfloor").gameObject;
@@ -567,10 +567,10 @@ namespace TinyFrameWork
                 }
                 else
                 {
-                    int dm = GameManager.GetCostDiamondWhenAddFloor(PlayerData.Instance.height);
-                    if (GameManager.Instance.CheckDiamond(dm))
+                    int diamond = GameManager.GetCostDiamondWhenAddFloor(PlayerData.Instance.height);
+                    if (GameManager.Instance.CheckDiamond(diamond))
                     {
-                        GameManager.Instance.AddDiamond(-dm);
+                        GameManager.Instance.AddDiamond(-diamond);
                         BuildManager.Instance.AddOneFloor();
                         GameManager.Instance.UpdateZoom();
                     }

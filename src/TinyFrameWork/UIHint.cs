@@ -125,8 +125,8 @@ namespace TinyFrameWork
 
                             //添加序号 例如 1 - 2
                             int layer = (int)((r.locY + 20) / 300) + 1;
-                            int index2 = GameManager.Instance.GetRoomIndexbyRoomID(r.RoomID);
-                            addressStr = addressStr + "(#" + layer + "-" + index2 + ")";
+                            int roomIndex = GameManager.Instance.GetRoomIndexbyRoomID(r.RoomID);
+                            addressStr = addressStr + "(#" + layer + "-" + roomIndex + ")";
 
                         }
                     }
@@ -139,13 +139,13 @@ namespace TinyFrameWork
             if (!TableManager.Instance.mRoomInfoConfig.ContainsKey(room.code + string.Empty))
                 return;
 
-            Dictionary<string, string> dic2 = TableManager.Instance.mRoomInfoConfig[room.code + string.Empty];
+            Dictionary<string, string> infoDic = TableManager.Instance.mRoomInfoConfig[room.code + string.Empty];
             // A "need" value that is empty or "0" means the room has no requirement, and the need
             // label stays empty.
-            if (string.IsNullOrEmpty(dic2["need"]) || dic2["need"].Equals("0"))
+            if (string.IsNullOrEmpty(infoDic["need"]) || infoDic["need"].Equals("0"))
                 return;
 
-            int needRoomID = int.Parse(dic2["need"]);
+            int needRoomID = int.Parse(infoDic["need"]);
             bool hasNeed = false;
             foreach (RoomData r in PlayerData.Instance.sRoomDatas)
             {
@@ -160,22 +160,22 @@ namespace TinyFrameWork
             if (!hasNeed)
             {
                 string mes = string.Empty;
-                if (!string.IsNullOrEmpty(dic2["desc"]) && !dic2["desc"].Equals("0"))
+                if (!string.IsNullOrEmpty(infoDic["desc"]) && !infoDic["desc"].Equals("0"))
                 {
 
-                    mes = LocalizeManager.GetString(dic2["desc"]);
+                    mes = LocalizeManager.GetString(infoDic["desc"]);
                     mes = mes.Replace("<sprite=14>", string.Empty).Replace("<sprite=28>", string.Empty);
                 }
                 else
                 {
-                    Dictionary<string, string> dic3 = TableManager.GetDicConfigByRoomCode(needRoomID);
-                    if (dic3 == null)
+                    Dictionary<string, string> needDic = TableManager.GetDicConfigByRoomCode(needRoomID);
+                    if (needDic == null)
                     {
                         Debug.LogError("error NeedRoom dic == null ");
                     }
                     else
                     {
-                        mes = TableManager.GetString("need") + " " + LocalizeManager.GetString(dic3["name"]);
+                        mes = TableManager.GetString("need") + " " + LocalizeManager.GetString(needDic["name"]);
                     }
                 }
                 // While removeDay is positive the text asks for help; once it reaches zero the red
@@ -188,17 +188,17 @@ namespace TinyFrameWork
                 else
                 {
                     //房间快没收了
-                    string mes2 = LocalizeManager.GetString("ui.details.moveoutdanger");
-                    int start = mes2.IndexOf("<b>");
-                    int end = mes2.IndexOf("</b>");
+                    string moveOutHint = LocalizeManager.GetString("ui.details.moveoutdanger");
+                    int start = moveOutHint.IndexOf("<b>");
+                    int end = moveOutHint.IndexOf("</b>");
                     // Keeps only the bold part of the localized warning; if either tag is missing,
                     // or the bold part sits at index 0, the full string is used.
                     if (start > 0 && end > 0)
                     {
-                        mes2 = mes2.Substring(start + 3, end - start - 3);
+                        moveOutHint = moveOutHint.Substring(start + 3, end - start - 3);
                     }
 
-                    mNeedLabel.text = mes2;
+                    mNeedLabel.text = moveOutHint;
                     mNeedLabel.color = Color.red;
 
                     mSad.SetActive(true);
@@ -225,8 +225,8 @@ namespace TinyFrameWork
                 if (mRoomData.time <= 0)
                 {
                     Dictionary<string, string> dic = TableManager.GetDicConfigByRoomCode(mRoomData.code);
-                    int needPeopleC = -(int.Parse(dic["people"]));
-                    GameManager.Instance.AddStar(needPeopleC);
+                    int removeStar = -(int.Parse(dic["people"]));
+                    GameManager.Instance.AddStar(removeStar);
                 }
 
 

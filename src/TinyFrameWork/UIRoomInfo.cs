@@ -118,17 +118,17 @@ namespace TinyFrameWork
                 if (!infoDic["need"].Equals("0"))
                 {
                     int needRoomCode = int.Parse(infoDic["need"]);
-                    bool signed = false;
+                    bool hasNeed = false;
                     // The requirement is met if any owned room has the needed code.
                     foreach (RoomData data in PlayerData.Instance.sRoomDatas)
                     {                        
                         if (data.code ==needRoomCode)
                         {
-                            signed = true;
+                            hasNeed = true;
                             break;
                         }
                     }
-                    if (!signed)
+                    if (!hasNeed)
                     {
                         string nowhint = LocalizeManager.GetString("ui.details.moveoutdanger");
                         // Narrows the danger text to its bold part. Both tags must come after

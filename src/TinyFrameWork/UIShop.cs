@@ -57,15 +57,15 @@ namespace TinyFrameWork
            
 
             // The label is looked up on the buyad object itself.
-            UILabel adL = GameUtility.FindDeepChild<UILabel>(gameObject, "Panel0/scrollview/Table/itemad/buyad");
-            adL.text = TableManager.GetString("clickad");
+            UILabel adLabel = GameUtility.FindDeepChild<UILabel>(gameObject, "Panel0/scrollview/Table/itemad/buyad");
+            adLabel.text = TableManager.GetString("clickad");
 
             // Indices 0 to 3 inclusive match buy0 to buy3 in sBtnPath.
             for (int i = 0; i <=3 ; i++)
             {
                 string path = "Panel0/scrollview/Table/item" + i + "/buy" + i;
-                UILabel l = GameUtility.FindDeepChild<UILabel>(gameObject, path);
-                l.text = TableManager.GetString("buy");
+                UILabel buyLabel = GameUtility.FindDeepChild<UILabel>(gameObject, path);
+                buyLabel.text = TableManager.GetString("buy");
             }
 
             GameUtility.FindDeepChild<UILabel>(gameObject, "bg/name").text = TableManager.GetString("shop");
