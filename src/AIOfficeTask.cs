@@ -6,17 +6,17 @@ public class AIOfficeTask : AITask
 {
 	public bool isGoWork;
 
-	public bool isLuanch;
+	public bool isLunch;
 
-	public bool isSuper;
+	public bool isSupper;
 
 	public bool isLeft;
 
 	public int GoWrokTime = 540;
 
-	public int LuanchTime = 660;
+	public int LunchTime = 660;
 
-	public int SuperTime = 1080;
+	public int SupperTime = 1080;
 
 	public int LeftWorkTime = 1200;
 
@@ -26,8 +26,8 @@ public class AIOfficeTask : AITask
 		// spawned at its seat skips lunch and dinner.
 		if (Vector3.Distance(ai.bornNode.position, ai.LocalPosition) < 20f)
 		{
-			isSuper = true;
-			isLuanch = true;
+			isSupper = true;
+			isLunch = true;
 		}
 	}
 
@@ -43,12 +43,12 @@ public class AIOfficeTask : AITask
 		{
 			moveAI.SetTartget(PeepsManager.Instance.Station);
 			isLeft = true;
-			isSuper = true;
-			isLuanch = true;
+			isSupper = true;
+			isLunch = true;
 			isGoWork = true;
 			return;
 		}
-		if (!isSuper && PlayerData.Instance.clock > SuperTime && PlayerData.Instance.clock <= LeftWorkTime)
+		if (!isSupper && PlayerData.Instance.clock > SupperTime && PlayerData.Instance.clock <= LeftWorkTime)
 		{
 			PropsNode restaurantNode = GameManager.Instance.GetRandomRestaurantNode();
 			if (restaurantNode != null)
@@ -60,12 +60,12 @@ public class AIOfficeTask : AITask
 				moveAI.SetTartget(PeepsManager.Instance.Station);
 				Debug.LogError("no restaurant!");
 			}
-			isSuper = true;
-			isLuanch = true;
+			isSupper = true;
+			isLunch = true;
 			isGoWork = true;
 			return;
 		}
-		if (!isLuanch && PlayerData.Instance.clock > LuanchTime && PlayerData.Instance.clock <= SuperTime)
+		if (!isLunch && PlayerData.Instance.clock > LunchTime && PlayerData.Instance.clock <= SupperTime)
 		{
 			PropsNode restaurantNode = GameManager.Instance.GetRandomRestaurantNode();
 			if (restaurantNode != null)
@@ -77,7 +77,7 @@ public class AIOfficeTask : AITask
 				moveAI.SetTartget(PeepsManager.Instance.Station);
 				Debug.LogError("no restaurant!");
 			}
-			isLuanch = true;
+			isLunch = true;
 			isGoWork = true;
 			return;
 		}
@@ -104,10 +104,10 @@ public class AIOfficeTask : AITask
 		// A configured start of 540 gives 500 to 559. Without one, the range is 480 to 599.
 		GoWrokTime = hasHours ? (int.Parse(roomInfo["start"]) + UnityEngine.Random.Range(0, 60) - 40) : (480 + UnityEngine.Random.Range(0, 120));
 		isGoWork = false;
-		LuanchTime = 660 + UnityEngine.Random.Range(0, 120);
-		isLuanch = false;
-		SuperTime = 1020 + UnityEngine.Random.Range(0, 120);
-		isSuper = false;
+		LunchTime = 660 + UnityEngine.Random.Range(0, 120);
+		isLunch = false;
+		SupperTime = 1020 + UnityEngine.Random.Range(0, 120);
+		isSupper = false;
 		LeftWorkTime = hasHours ? (int.Parse(roomInfo["end"]) + UnityEngine.Random.Range(0, 30)) : (1020 + UnityEngine.Random.Range(0, 150));
 		// Caps departure ten below the 1440 bound the clock is compared against.
 		if (LeftWorkTime > 1430)

@@ -186,13 +186,13 @@ public class RuleTests : GameTest
         MoveAI worker = Ai(PeepType.office);
         Assert.Equal(MoveState.Arrive, worker.state);
         var office = new AIOfficeTask(worker);
-        Assert.True(office.isLuanch && office.isSuper);
+        Assert.True(office.isLunch && office.isSupper);
         Assert.InRange(office.GoWrokTime, 500, 559);
-        Assert.InRange(office.LuanchTime, 660, 779);
-        Assert.InRange(office.SuperTime, 1020, 1139);
+        Assert.InRange(office.LunchTime, 660, 779);
+        Assert.InRange(office.SupperTime, 1020, 1139);
         Assert.InRange(office.LeftWorkTime, 1080, 1109);
-        office.isLuanch = false;
-        Assert.Contains(Check(office, office.LuanchTime + 1), cafeSpots);
+        office.isLunch = false;
+        Assert.Contains(Check(office, office.LunchTime + 1), cafeSpots);
         worker.LocalPosition = cafeSpots[0];
         Assert.Equal(worker.bornNode.position, Check(office, 1000));
         Assert.Equal(station, Check(office, office.LeftWorkTime + 1));
