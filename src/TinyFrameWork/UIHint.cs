@@ -7,9 +7,9 @@ namespace TinyFrameWork
 
 {
     /// <summary>
-    /// Room details popup: shows one resident or worker of the tapped room and, if the room's
-    /// required room is missing, a request or the move-out warning. Game time is paused while it is
-    /// open.
+    /// Hint popup for a room the clock picked: shows one resident or worker of the room and, if the
+    /// room's required room is missing, a request or the move-out warning. Game time is paused while
+    /// it is open.
     /// </summary>
     public class UIHint : UIBaseWindow
     {
