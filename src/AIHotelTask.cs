@@ -27,7 +27,7 @@ public class AIHotelTask : AITask
 		{
 			return;
 		}
-		if ((SleepTime < 1440 && !isSleep && PlayerData.Instance.clock > SleepTime) || (SleepTime < 240 && !isSleep && PlayerData.Instance.clock > SleepTime))
+		if (SleepTime < 1440 && !isSleep && PlayerData.Instance.clock > SleepTime)
 		{
 			moveAI.SetTartget(moveAI.bornNode.position);
 			isSleep = true;

@@ -115,7 +115,6 @@ namespace TinyFrameWork
         private void HideDelay()
         {
             IsLock = false;
-            isShown = false;
             Destroy(mTweenPostion);
             NGUITools.SetActive(gameObject, false);
         }
